@@ -7,7 +7,6 @@ using System.Text;
 using HomeSeerAPI;
 using HSCF.Communication.Scs.Communication.EndPoints.Tcp;
 using HSPI_Solnorex.Config;
-using HSPI_Solnorex.Callbacks;
 using HSPI_Solnorex.HomeSeerClasses;
 using HSPI_Solnorex.Solnorex;
 using HSPI_Solnorex.Solnorex.Classes;
@@ -21,7 +20,6 @@ using System.Linq;
 using WebSocketSharp;
 using System.Threading.Tasks;
 using System.Text.RegularExpressions;
-using HSPI_Solnorex.Solnorex.Models.DashBoard;
 
 namespace HSPI_Solnorex
 {

@@ -1,7 +1,7 @@
-using HSPI_Solnorex.Solnorex.Models.DeviceModel;
+using static HSPI_Solnorex.Solnorex.Models.DeviceModel;
 using Newtonsoft.Json;
 using System;
-using LogType = HSPI_Solnorex.Utils.LogType;
+using LogType = HSPI_Solnorex.LogType;
 
 namespace HSPI_Solnorex
 {

@@ -1,6 +1,6 @@
 using HomeSeerAPI;
 using HSPI_Solnorex.Solnorex.Classes;
-using HSPI_Solnorex.Solnorex.Models.DeviceModel;
+using static HSPI_Solnorex.Solnorex.Models.DeviceModel;
 using Newtonsoft.Json;
 using Scheduler;
 using Scheduler.Classes;

@@ -10,14 +10,12 @@ using Scheduler.Classes;
 using Newtonsoft.Json;
 using System.IO;
 using System.Threading;
-using HSPI_Solnorex.Enums;
 using HSPI_Solnorex.HomeSeerClasses;
 using System.Runtime.InteropServices;
 using System.Net.NetworkInformation;
 using HSPI_Solnorex.Solnorex.Models;
 using HSPI_Solnorex.Solnorex.Classes;
 using HSPI_Solnorex.Config;
-using HSCF.Communication.ScsServices.Service;
 using System.Net.Http;
 using System.Net.Http.Formatting;
 
@@ -85,6 +83,7 @@ namespace HSPI_Solnorex
             System.Console.WriteLine("Registering Pages");
             _utils.RegisterWebPage(ConfigPageName, "Config", "Configuration");
             _utils.RegisterConfigPage(ConfigPageName, "Config", "Configuration");
+            _utils.RegisterWebPage(StatusPageName, "Status", "Status");
             System.Console.WriteLine("Starting Solnorex IO");
             // BackgroundInitialization runs SolnorexStart, which sets _initComplete and replays
             // queued commands when it finishes.
