@@ -320,8 +320,41 @@ namespace HSPI_Solnorex
 
 
 
+        /// <summary>
+        /// Picks a whole number from 0 to 99 and fires each configured trigger of this plugin whose
+        /// comparison with its set value holds.
+        /// </summary>
         private void UpdateRandomValue(Object obj)
         {
+            int value = new Random().Next(100);
+            if (_settings.LogTimerElapsed)
+                _utils.Log("Random value: " + value, LogType.Normal);
+            foreach (IPlugInAPI.strTrigActInfo trigInfo in _utils.Callback.GetTriggers(Utils.PluginName))
+            {
+                if (!TriggerConfigured(trigInfo))
+                    continue;
+                int setValue = int.Parse((string)GetTriggerValue("SomeValue", trigInfo));
+                bool fire = false;
+                if ((TriggerTypes)trigInfo.TANumber == TriggerTypes.WithoutSubtriggers)
+                    fire = value < setValue;
+                else if ((TriggerTypes)trigInfo.TANumber == TriggerTypes.WithSubtriggers)
+                {
+                    switch ((SubTriggerTypes)trigInfo.SubTANumber)
+                    {
+                        case SubTriggerTypes.LowerThan:
+                            fire = value < setValue;
+                            break;
+                        case SubTriggerTypes.EqualTo:
+                            fire = value == setValue;
+                            break;
+                        case SubTriggerTypes.HigherThan:
+                            fire = value > setValue;
+                            break;
+                    }
+                }
+                if (fire)
+                    TriggerFire(trigInfo);
+            }
         }
 
         private object GetTriggerValue(string key, IPlugInAPI.strTrigActInfo trigInfo)
@@ -350,6 +383,7 @@ namespace HSPI_Solnorex
 
         public void RestartTimer()
         {
+            _randomValueTimer?.Change(_settings.TimerInterval, _settings.TimerInterval);
         }
 
         public void SolnorexSocket()

@@ -47,6 +47,7 @@ namespace HSPI_Solnorex
         private string _simulatedJSON;
         private Utils _utilsParm = null;
         private Thread oBackgroundInitThread;
+        private Timer _randomValueTimer;
 
         public Utils Utils
         {
@@ -84,6 +85,16 @@ namespace HSPI_Solnorex
             _utils.RegisterWebPage(ConfigPageName, "Config", "Configuration");
             _utils.RegisterConfigPage(ConfigPageName, "Config", "Configuration");
             _utils.RegisterWebPage(StatusPageName, "Status", "Status");
+            // Triggers are numbered in the order they are added, as TriggerTypes and
+            // SubTriggerTypes number them.
+            var compared = new HsTrigger();
+            compared.Add(SubTriggerTypes.LowerThan, "Random value is lower than");
+            compared.Add(SubTriggerTypes.EqualTo, "Random value is equal to");
+            compared.Add(SubTriggerTypes.HigherThan, "Random value is higher than");
+            _triggers.Add(new HsTrigger(), "Random value is lower than a set value");
+            _triggers.Add(compared, "Random value compared to a set value");
+            _actions.Add(new HsAction(), "Send a command to a house code and unit code");
+            _randomValueTimer = new Timer(UpdateRandomValue, null, _settings.TimerInterval, _settings.TimerInterval);
             System.Console.WriteLine("Starting Solnorex IO");
             // BackgroundInitialization runs SolnorexStart, which sets _initComplete and replays
             // queued commands when it finishes.

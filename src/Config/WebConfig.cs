@@ -246,6 +246,8 @@ namespace HSPI_Solnorex.Config
             bld.Append("  <tr class='tableroweven'><td><br></></td><td><br></></td></tr>");
             bld.Append("  <tr class='tableroweven'><td>Select default Floor for new devices (Location2):</td><td>" + BuildDropList("DropListLocation2") + "&nbsp;" + BuildTextBox("TextboxLocation2") + "</td></tr>");
             bld.Append("  <tr class='tableroweven'><td><br></></td><td><br></></td></tr>");
+            bld.Append("  <tr class='tablerowodd'><td>Random value timer interval:</td><td>" + BuildTimespan("TimespanTimer") + "</td></tr>");
+            bld.Append("  <tr class='tablerowodd'><td>Log random values:</td><td>" + BuildCheckbox("CheckboxLogTimer") + "</td></tr>");
             bld.Append("  <tr class='tablerowodd'><td>Debug logging:</td><td>" + BuildCheckbox("CheckboxDebugLogging") + "</td></tr>");
             bld.Append("  <tr class='tablerowodd'><td></td><td></td></tr>");
             bld.Append("  <tr class='tablerowodd'><td></td><td><br></br>" + BuildButton("Simulate") + "</td></tr>");
