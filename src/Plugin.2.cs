@@ -97,7 +97,7 @@ namespace HSPI_Solnorex
                                 }
                                 else
                                 {
-                                    rt.Start(_hs.DeviceValue(cc.Ref), Convert.ToInt32(cc.ControlValue), rampRate, _utilsParm);
+                                    rt.Start(_hs.DeviceValue(cc.Ref), Convert.ToInt32(cc.ControlValue), rampRate, _utils);
                                 }
                             }
                             else
@@ -390,9 +390,11 @@ namespace HSPI_Solnorex
                     }
                     else if (devType.Equals("IrrigationSchedule"))
                     {
-                        if (cc.ControlValue == -1) if (cc.ControlValue == -2) req = "/apps/api/" + _makerId + "/devices/" + hubDevId + "/waterOnEvenDays?" + _makerToken;
+                        // -2 waters on even days, -3 on odd days and 0 to 999 every so many days.
+                        // -1 ("auto") sends nothing.
+                        if (cc.ControlValue == -2) req = "/apps/api/" + _makerId + "/devices/" + hubDevId + "/waterOnEvenDays?" + _makerToken;
                         else if (cc.ControlValue == -3) req = "/apps/api/" + _makerId + "/devices/" + hubDevId + "/waterOnOddDays?" + _makerToken;
-                        else req = "/apps/api/" + _makerId + "/devices/" + hubDevId + "/waterEveryXDays/" + cc.ControlValue + "?" + _makerToken;
+                        else if (cc.ControlValue != -1) req = "/apps/api/" + _makerId + "/devices/" + hubDevId + "/waterEveryXDays/" + cc.ControlValue + "?" + _makerToken;
                     }
                     else if (devType.Equals("trackDescription"))
                     {

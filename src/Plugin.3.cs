@@ -606,6 +606,10 @@ namespace HSPI_Solnorex
                 else if (eventName.Equals("alarm"))
                 {
                     propKey = "Alarm";
+                    // The sounding states use the device's pair values; "off" is mapped below.
+                    if (solnorexValue == "strobe") intValue = 100;
+                    else if (solnorexValue == "siren") intValue = 200;
+                    else if (solnorexValue == "both") intValue = 255;
                 }
                 else if (eventName.Equals("volume"))
                 {
@@ -1000,7 +1004,7 @@ namespace HSPI_Solnorex
                     //value: Low, Medium, High, Start Calibration
                     if (solnorexValue.Equals("Low")) intValue = 1;
                     else if (solnorexValue.Equals("Medium")) intValue = 2;
-                    else if (solnorexValue.Equals("High")) intValue = 0;
+                    else if (solnorexValue.Equals("High")) intValue = 3;
                     else intValue = 0;
                 }
                 if (eventName.Equals("thermostatFanMode"))

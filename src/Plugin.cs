@@ -337,8 +337,12 @@ namespace HSPI_Solnorex
             // failed partway.
             System.Console.WriteLine("Initializing done! Ready...");
             _initComplete = true;
-            // Commands that came in before init finished are applied here in one batch.
-            if (_commandList.Count > 0) SetIOMulti(_commandList);
+            // Commands that came in before init finished are applied here in one batch, once.
+            if (_commandList.Count > 0)
+            {
+                SetIOMulti(_commandList);
+                _commandList.Clear();
+            }
         }
 
         public void ShutDownIo()

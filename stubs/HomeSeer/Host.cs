@@ -26,6 +26,7 @@ namespace HomeSeer
         private readonly SortedDictionary<int, Event> _events = new SortedDictionary<int, Event>();
         private readonly List<string> _pages = new List<string>();
         private readonly string _configFolder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config");
+        private readonly TextWriter _output = Output;
 
         internal Host(IPlugInAPI plugin)
         {
@@ -45,9 +46,9 @@ namespace HomeSeer
             public readonly SortedDictionary<int, strTrigActInfo> Actions = new SortedDictionary<int, strTrigActInfo>();
         }
 
-        private static void Print(string text)
+        private void Print(string text)
         {
-            lock (Output) Output.WriteLine(text);
+            lock (_output) _output.WriteLine(text);
         }
 
         public string Connect(string pluginName, string instance)
