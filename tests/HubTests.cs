@@ -339,12 +339,16 @@ namespace HSPI_Solnorex.Tests
         }
 
         [Fact]
-        public void SimulateCreatesTheFilesDevicesAndAppliesItsEvent()
+        public void SimulateCreatesTheFilesDevicesInTheDefaultLocationAndAppliesItsEvent()
         {
             using (var plugin = new Running())
             {
+                plugin.Run("post SolnorexConfig id=oTextboxLocation&TextboxLocation=Porch");
                 plugin.Run("post SolnorexConfig id=oSimulate");
-                Assert.Equal("255", plugin.Run("devices").Split('\n').Select(l => l.Split(new[] { " | " }, StringSplitOptions.None)).Single(d => d[1] == "Switch" && d[3] == "_12")[4]);
+                var lamp = plugin.Run("devices").Split('\n').Select(l => l.Split(new[] { " | " }, StringSplitOptions.None)).Single(d => d[1] == "Switch" && d[3] == "_12");
+                Assert.Equal("255", lamp[4]);
+                Assert.Equal("Porch", lamp[6]);
+                Assert.Contains("<option value='Porch' selected>Porch</option>", plugin.Run("page SolnorexConfig"));
                 Assert.Contains("<td>Battery</td><td>_12</td><td>76%</td>", plugin.Run("page SolnorexStatus"));
             }
         }

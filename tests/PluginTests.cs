@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using Hspi;
 using HSPI_Solnorex.HomeSeerClasses;
 using Scheduler.Classes;
 using Xunit;
@@ -27,12 +28,29 @@ namespace HSPI_Solnorex.Tests
         }
 
         [Fact]
+        public void StartReturnsWhenTheServerCannotBeReached()
+        {
+            var console = new StringWriter();
+            var was = Console.Out;
+            Console.SetOut(console);
+            try
+            {
+                Connector.Connect<HSPI>(new[] { "server=hs.invalid" });
+            }
+            finally
+            {
+                Console.SetOut(was);
+            }
+            Assert.Contains("Cannot connect to HomeSeer at hs.invalid:10400", console.ToString());
+        }
+
+        [Fact]
         public void ConfigPageShowsItsControls()
         {
             using (var plugin = new Running())
             {
                 var page = plugin.Run("page SolnorexConfig");
-                foreach (var id in new[] { "oTextboxMakerURI", "oDropListLocation", "oTextboxLocation", "oDropListLocation2", "oTextboxLocation2", "oCheckboxDebugLogging", "oSimulate", "oConnect" })
+                foreach (var id in new[] { "oTextboxMakerURI", "oDropListLocation", "oTextboxLocation", "oDropListLocation2", "oTextboxLocation2", "oTimespanTimer", "oCheckboxLogTimer", "oCheckboxDebugLogging", "oSimulate", "oConnect" })
                     Assert.Contains("id='" + id + "'", page);
             }
         }

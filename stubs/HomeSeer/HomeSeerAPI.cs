@@ -124,8 +124,8 @@ namespace HomeSeerAPI
     public static class Enums
     {
         public enum CAPIControlType { Not_Specified, Button, TextBox_Number, TextBox_String, ValuesRangeSlider, Single_Text_from_List, Color_Picker }
-        public enum ConfigDevicePostReturn { DoneAndSave, DoneAndCancel, CallbackOnce }
-        public enum eRelationship { Not_Set, Indeterminate, Parent_Root, Standalone, Child }
+        public enum ConfigDevicePostReturn { DoneAndSave }
+        public enum eRelationship { Not_Set, Parent_Root, Child }
         [Flags]
         public enum dvMISC { SHOW_VALUES = 1, NO_LOG = 2, AUTO_VOICE_COMMAND = 4 }
     }
@@ -134,7 +134,7 @@ namespace HomeSeerAPI
     {
         public class DeviceTypeInfo
         {
-            public enum eDeviceAPI { No_API, Plug_In }
+            public enum eDeviceAPI { Not_Set, Plug_In }
             public eDeviceAPI Device_API;
         }
     }
