@@ -17,13 +17,13 @@ namespace HSPI_Solnorex.Tests
         private sealed class SampleHub : IDisposable
         {
             private readonly StringWriter _output = new StringWriter();
-            public readonly string File = Path.GetTempFileName();
+            public readonly string DataFile = Path.GetTempFileName();
             public readonly HubServer Server;
 
             public SampleHub(Action<JObject> edit = null)
             {
                 Edit(edit ?? (hub => { }));
-                Server = new HubServer("127.0.0.1", File) { Output = TextWriter.Synchronized(_output) };
+                Server = new HubServer("127.0.0.1", DataFile) { Output = TextWriter.Synchronized(_output) };
                 Server.Start();
             }
 
@@ -31,9 +31,9 @@ namespace HSPI_Solnorex.Tests
 
             public void Edit(Action<JObject> edit)
             {
-                var hub = JObject.Parse(System.IO.File.ReadAllText(Path.Combine(Running.Folder, "hub.json")));
+                var hub = JObject.Parse(File.ReadAllText(Path.Combine(Running.Folder, "hub.json")));
                 edit(hub);
-                System.IO.File.WriteAllText(File, hub.ToString());
+                File.WriteAllText(DataFile, hub.ToString());
             }
 
             /// <summary>Waits for the text to be printed after the first <paramref name="after"/> characters.</summary>
@@ -46,7 +46,7 @@ namespace HSPI_Solnorex.Tests
             public void Dispose()
             {
                 Server.Stop();
-                System.IO.File.Delete(File);
+                File.Delete(DataFile);
             }
         }
 
