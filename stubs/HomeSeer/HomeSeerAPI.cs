@@ -169,7 +169,7 @@ namespace HomeSeerAPI
             public string GetStatus(double value) => PairType == VSVGPairType.SingleValue ? Status
                 : RangeStatusPrefix + Math.Round(value, RangeStatusDecimals) + RangeStatusSuffix;
 
-            public class Location { public int Row; public int Column; }
+            public class Location { public int Row; }
         }
 
         public class VGPair
