@@ -17,17 +17,21 @@ namespace HSPI_Solnorex.Tests
         private sealed class SampleHub : IDisposable
         {
             private readonly StringWriter _output = new StringWriter();
+            private readonly TextWriter _writer;
             public readonly string DataFile = Path.GetTempFileName();
             public readonly HubServer Server;
 
             public SampleHub(Action<JObject> edit = null)
             {
                 Edit(edit ?? (hub => { }));
-                Server = new HubServer("127.0.0.1", DataFile) { Output = TextWriter.Synchronized(_output) };
+                Server = new HubServer("127.0.0.1", DataFile) { Output = _writer = TextWriter.Synchronized(_output) };
                 Server.Start();
             }
 
-            public string Output => _output.ToString();
+            public string Output
+            {
+                get { lock (_writer) return _output.ToString(); }
+            }
 
             public void Edit(Action<JObject> edit)
             {

@@ -19,6 +19,7 @@ namespace HSPI_Solnorex.Tests
     {
         public static readonly string Folder = AppDomain.CurrentDomain.BaseDirectory;
         private readonly StringWriter _output = new StringWriter();
+        private readonly TextWriter _writer;
         private readonly Lines _input = new Lines();
         private readonly Thread _connector;
 
@@ -30,7 +31,7 @@ namespace HSPI_Solnorex.Tests
                 if (Directory.Exists(Path.Combine(Folder, "Config"))) Directory.Delete(Path.Combine(Folder, "Config"), true);
                 File.Delete(Path.Combine(Folder, "Solnorex_Debug.log"));
             }
-            Host.Output = TextWriter.Synchronized(_output);
+            Host.Output = _writer = TextWriter.Synchronized(_output);
             Host.Input = _input;
             _connector = new Thread(() => Connector.Connect<HSPI>(new[] { "server=127.0.0.1" })) { IsBackground = true };
             _connector.Start();
@@ -40,7 +41,11 @@ namespace HSPI_Solnorex.Tests
 
         public Host Host { get; }
         public HSPI Plugin => (HSPI)Host.Plugin;
-        public string Output => _output.ToString();
+        /// <summary>What the host printed; read under the writer's own lock, as writes are.</summary>
+        public string Output
+        {
+            get { lock (_writer) return _output.ToString(); }
+        }
         public bool Ended => _connector.Join(TimeSpan.FromSeconds(10));
 
         public string Run(string command) => Host.Execute(command);
