@@ -316,13 +316,18 @@ namespace HSPI_Solnorex.Tests
             using (var plugin = Connected(hub))
             {
                 string polling = Ref(plugin, "12", "Polling");
-                plugin.Run("control " + polling + " 1");
-                hub.WaitFor("device 12 (Lamp): poll");
-                plugin.Run("control " + polling + " 0");
-                Thread.Sleep(200);
-                int polls = hub.Output.Split('\n').Count(l => l.EndsWith("poll"));
-                Thread.Sleep(1500);
-                Assert.Equal(polls, hub.Output.Split('\n').Count(l => l.EndsWith("poll")));
+                // 0, and a rate that rounds to 0 seconds, stop polling.
+                foreach (var stop in new[] { "0", "0.4" })
+                {
+                    plugin.Run("control " + polling + " 1");
+                    int started = hub.Output.Length;
+                    hub.WaitFor("device 12 (Lamp): poll", started);
+                    Assert.StartsWith("sent " + stop, plugin.Run("control " + polling + " " + stop));
+                    Thread.Sleep(200);
+                    int polls = hub.Output.Split('\n').Count(l => l.EndsWith("poll"));
+                    Thread.Sleep(1500);
+                    Assert.Equal(polls, hub.Output.Split('\n').Count(l => l.EndsWith("poll")));
+                }
             }
         }
 

@@ -36,10 +36,11 @@ namespace HSPI_Solnorex.Solnorex.Classes
         {
             _utils = utils;
 
-            // interface expects seconds, Timer interface expects milliseconds
-            _pollTimer.Interval = pollRate * 1000;
+            // interface expects seconds, Timer interface expects milliseconds; as with Rate, zero
+            // or less stops polling
+            Rate = pollRate;
 
-            _pollTimer.Enabled = true;
+            _pollTimer.Enabled = pollRate > 0;
         }
 
         public void Stop()

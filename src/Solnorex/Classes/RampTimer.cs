@@ -73,28 +73,38 @@ namespace HSPI_Solnorex.Solnorex.Classes
 
         private void RampElapsedEvent(object source, ElapsedEventArgs e)
         {
-            // Each tick moves one level toward the target; once equal, the timer stops on that
-            // tick with no request sent.
-            var update = true;
-            if (_currentLevel < _targetLevel)
-                _currentLevel++;
-            else if (_currentLevel > _targetLevel)
-                _currentLevel--;
-            else
+            // A tick that comes while the previous one is still sending its step is skipped, so the
+            // level moves one step at a time and the steps go out in order.
+            if (!System.Threading.Monitor.TryEnter(_rampTimer)) return;
+            try
             {
-                _rampTimer.Stop();
-                update = false;
+                // Each tick moves one level toward the target; once equal, the timer stops on that
+                // tick with no request sent.
+                var update = true;
+                if (_currentLevel < _targetLevel)
+                    _currentLevel++;
+                else if (_currentLevel > _targetLevel)
+                    _currentLevel--;
+                else
+                {
+                    _rampTimer.Stop();
+                    update = false;
+                }
+
+                if(update)
+                {
+                    // The level goes straight after the template, so the template must end where the
+                    // level number belongs, for example with a trailing slash.
+                    var commandPath = _commandTemplate + _currentLevel.ToString() + "?" + _makerToken;
+                    _utils.Log("http://###IP###" + commandPath.Replace(_makerToken,"###Token###"), LogType.Debug);
+
+                    var body = new SolnorexConnector(_utils);
+                    var info = body.SetDeviceStateAsync(_ip, commandPath).GetAwaiter().GetResult();
+                }
             }
-
-            if(update)
+            finally
             {
-                // The level goes straight after the template, so the template must end where the
-                // level number belongs, for example with a trailing slash.
-                var commandPath = _commandTemplate + _currentLevel.ToString() + "?" + _makerToken;
-                _utils.Log("http://###IP###" + commandPath.Replace(_makerToken,"###Token###"), LogType.Debug);
-
-                var body = new SolnorexConnector(_utils);
-                var info = body.SetDeviceStateAsync(_ip, commandPath).GetAwaiter().GetResult();
+                System.Threading.Monitor.Exit(_rampTimer);
             }
         }
 

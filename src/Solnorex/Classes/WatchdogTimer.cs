@@ -41,15 +41,19 @@ namespace HSPI_Solnorex.Solnorex.Classes
 
         public void ResetCount()
         {
-            _count = 0;
+            lock (_watchdogTimer) _count = 0;
         }
 
         private void WatchdogElapsedEvent(object source, ElapsedEventArgs e)
         {
             // The value is written before the increment, so the first tick after a reset shows 0,
-            // the next 10, and so on.
-            _hs.SetDeviceValueByRef(_ref, _count, true);
-            _count += 10;
+            // the next 10, and so on. The lock keeps a reset from another thread from being
+            // overwritten by the increment.
+            lock (_watchdogTimer)
+            {
+                _hs.SetDeviceValueByRef(_ref, _count, true);
+                _count += 10;
+            }
         }
     }
 }
