@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using HomeSeerAPI;
@@ -48,7 +49,7 @@ namespace HSPI_Solnorex
                     if (valueKey == null)
                     {
                         Console.WriteLine("SetIOMulti Device is not in solnorexDeviceMap");
-                        return;
+                        continue;
                     }
                     // The hub device id is the part before the first underscore and the type is
                     // the part after it. A key with no underscore throws here.
@@ -64,7 +65,7 @@ namespace HSPI_Solnorex
                         // and later read by the "speak" and "play" commands, so no hub request is
                         // sent.
                         _hs.SetDeviceValueByRef(cc.Ref, cc.ControlValue, false);
-                        return;
+                        continue;
                     }
                     if (devType.Equals("Switch"))
                     {
@@ -187,11 +188,11 @@ namespace HSPI_Solnorex
                     }
                     else if (devType.Equals("CoolingSetpoint"))
                     {
-                        req = "/apps/api/" + _makerId + "/devices/" + hubDevId + "/setCoolingSetpoint/" + cc.ControlValue + "?" + _makerToken;
+                        req = "/apps/api/" + _makerId + "/devices/" + hubDevId + "/setCoolingSetpoint/" + cc.ControlValue.ToString(CultureInfo.InvariantCulture) + "?" + _makerToken;
                     }
                     else if (devType.Equals("HeatingSetpoint"))
                     {
-                        req = "/apps/api/" + _makerId + "/devices/" + hubDevId + "/setHeatingSetpoint/" + cc.ControlValue + "?" + _makerToken;
+                        req = "/apps/api/" + _makerId + "/devices/" + hubDevId + "/setHeatingSetpoint/" + cc.ControlValue.ToString(CultureInfo.InvariantCulture) + "?" + _makerToken;
                     }
                     else if (devType.Equals("ThermostatFanMode"))
                     {
@@ -249,11 +250,11 @@ namespace HSPI_Solnorex
                     }
                     else if (devType.Equals("say"))
                     {
-                        req = "/apps/api/" + _makerId + "/devices/" + hubDevId + "/speak/" + currentHSDeviceValue  + "?" + _makerToken;
+                        req = "/apps/api/" + _makerId + "/devices/" + hubDevId + "/speak/" + Uri.EscapeDataString(currentHSDeviceValue)  + "?" + _makerToken;
                     }
                     else if (devType.Equals("track"))
                     {
-                        req = "/apps/api/" + _makerId + "/devices/" + hubDevId + "/playTrack/" + currentHSDeviceValue + "?" + _makerToken;
+                        req = "/apps/api/" + _makerId + "/devices/" + hubDevId + "/playTrack/" + Uri.EscapeDataString(currentHSDeviceValue) + "?" + _makerToken;
                     }
                     else if (devType.Equals("speak"))
                     {
@@ -278,11 +279,11 @@ namespace HSPI_Solnorex
                         // volume. The speech-volume device supplies the first value and the
                         // ordinary volume device supplies the restore value. Either falls back to
                         // 50 when its companion device is missing.
-                        req = "/apps/api/" + _makerId + "/devices/" + hubDevId + "/setVolumeSpeakAndRestore/" + restorevolume2 + "," + currentHSDeviceValue + "," + restorevolume + "?" + _makerToken;
+                        req = "/apps/api/" + _makerId + "/devices/" + hubDevId + "/setVolumeSpeakAndRestore/" + restorevolume2 + "," + Uri.EscapeDataString(currentHSDeviceValue) + "," + restorevolume + "?" + _makerToken;
                     }
                     else if (devType.Equals("playAnnouncement"))
                     {
-                        req = "/apps/api/" + _makerId + "/devices/" + hubDevId + "/playAnnouncement/" + currentHSDeviceValue + "?" + _makerToken;
+                        req = "/apps/api/" + _makerId + "/devices/" + hubDevId + "/playAnnouncement/" + Uri.EscapeDataString(currentHSDeviceValue) + "?" + _makerToken;
                     }
                     else if (devType.Equals("play"))
                     {
@@ -436,13 +437,15 @@ namespace HSPI_Solnorex
                                 RampTimer rt = _rampCollection[rampRateKey];
                                 bool timerRunning = rt.Active;
                                 // Rates below 60 are handled by the hub, so any local ramp is
-                                // stopped.
+                                // stopped; a local ramp goes on at a new rate of 60 or more.
                                 if (cc.ControlValue < 60)
                                     rt.Stop();
-                                // If a ramp was in progress when the rate changed, its target
-                                // level is re-sent to the hub, with the new rate as the duration
-                                // when that rate is above 0.
-                                if (timerRunning)
+                                else
+                                    rt.Rate = Convert.ToInt32(cc.ControlValue);
+                                // If a ramp was in progress when the rate changed to below 60, its
+                                // target level is re-sent to the hub, with the new rate as the
+                                // duration when that rate is above 0.
+                                if (timerRunning && cc.ControlValue < 60)
                                 {
                                     int targetLevel = rt.TargetLevel;
                                     if (cc.ControlValue > 0)

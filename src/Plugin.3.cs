@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Specialized;
+using System.Globalization;
 using System.Net.Http;
 using System.Net.Http.Formatting;
 using System.Runtime.InteropServices;
@@ -128,8 +129,8 @@ namespace HSPI_Solnorex
             stb.Append(HouseCodesdd.Build());
 
             DeviceCodesdd.AddItem("All", "All", "All" == deviceUnitCode);
-            // Unit codes offered run 1 to 15, plus "All".
-            for (int i = 1; i < 16; i++)
+            // Unit codes offered run 1 to 16, plus "All".
+            for (int i = 1; i <= 16; i++)
             {
                 DeviceCodesdd.AddItem(i.ToString(), i.ToString(), i.ToString() == deviceUnitCode);
             }
@@ -395,6 +396,7 @@ namespace HSPI_Solnorex
                 // The socket object is local and lives only through its handlers; a second call
                 // opens a second socket and both keep delivering messages.
                 WebSocket ws = new WebSocket(wsURL);
+                int reconnecting = 0;
 
                 ws.OnOpen += (sender, e) =>
                 {
@@ -412,8 +414,9 @@ namespace HSPI_Solnorex
                         return;
                     }
                     // Reconnects run off the event thread and retry every 5 seconds until the
-                    // socket is alive. A close and an error can each start a loop, so two loops
-                    // may run at once.
+                    // socket is alive. Only one loop runs at a time: the close and error events
+                    // of its own failed attempts start no more.
+                    if (Interlocked.Exchange(ref reconnecting, 1) == 1) return;
                     Task.Run(() =>
                     {
                         while (!ws.IsAlive)
@@ -421,6 +424,7 @@ namespace HSPI_Solnorex
                             Thread.Sleep(5000);
                             ws.Connect();
                         }
+                        reconnecting = 0;
                     });
                 };
 
@@ -432,6 +436,7 @@ namespace HSPI_Solnorex
                         ws.Close();
                         return;
                     }
+                    if (Interlocked.Exchange(ref reconnecting, 1) == 1) return;
                     Task.Run(() =>
                     {
                         while (!ws.IsAlive)
@@ -439,6 +444,7 @@ namespace HSPI_Solnorex
                             Thread.Sleep(5000);
                             ws.Connect();
                         }
+                        reconnecting = 0;
                     });
                 };
 
@@ -483,11 +489,9 @@ namespace HSPI_Solnorex
 
                 string locationonValue = "";
                 List<string> keys = new List<string>();
-                // The mode-name regex is built from the raw event value, so any regex
-                // metacharacters in a mode name change what matches; a mode name that is a prefix
-                // of another (e.g. "Day" and "Daytime") can match both keys, and the last one
-                // enumerated wins.
-                Regex locationon = new Regex(@"\d+_mode_" + solnorexValue);
+                // The mode name is matched literally and in full, so "Day" does not match
+                // "Daytime".
+                Regex locationon = new Regex(@"^\d+_mode_" + Regex.Escape(solnorexValue) + "$");
                 Regex locationKeys = new Regex(@"\d+_mode_\w+");
                 foreach (string key in solnorexDeviceMap.Keys)
                 {
@@ -550,7 +554,7 @@ namespace HSPI_Solnorex
                         // double.Parse throws FormatException on non-numeric text, which aborts
                         // the whole message handler; this holds for every double.Parse in this
                         // method.
-                        intValue = double.Parse(solnorexValue);
+                        intValue = double.Parse(solnorexValue, CultureInfo.InvariantCulture);
                     }
                     else if (eventName.Equals("mute"))
                     {
@@ -597,7 +601,7 @@ namespace HSPI_Solnorex
                 if (eventName.Equals("channel"))
                 {
                     propKey = "tvChannel";
-                    intValue = double.Parse(solnorexValue);
+                    intValue = double.Parse(solnorexValue, CultureInfo.InvariantCulture);
                 }
                 else if (eventName.Equals("securityKeypad"))
                 {
@@ -614,7 +618,7 @@ namespace HSPI_Solnorex
                 else if (eventName.Equals("volume"))
                 {
                     propKey = "volume";
-                    intValue = double.Parse(solnorexValue);
+                    intValue = double.Parse(solnorexValue, CultureInfo.InvariantCulture);
 
                 }
                 else if (eventName.Equals("motion"))
@@ -633,29 +637,29 @@ namespace HSPI_Solnorex
                 {
                     propKey = "SwitchLevel";
                     // Levels are rounded to whole numbers, so 42.6 becomes 43.
-                    intValue = Math.Round(double.Parse(solnorexValue));
+                    intValue = Math.Round(double.Parse(solnorexValue, CultureInfo.InvariantCulture));
                     stringValue = false;
                 }
                 else if (eventName.Equals("illuminance"))
                 {
                     propKey = "IlluminanceMeasurement";
-                    intValue = double.Parse(solnorexValue);
+                    intValue = double.Parse(solnorexValue, CultureInfo.InvariantCulture);
                 }
                 else if (eventName.Equals("temperature"))
                 {
                     propKey = "TemperatureMeasurement";
-                    intValue = double.Parse(solnorexValue);
+                    intValue = double.Parse(solnorexValue, CultureInfo.InvariantCulture);
                 }
                 else if (eventName.Equals("humidity"))
                 {
                     propKey = "RelativeHumidityMeasurement";
-                    intValue = double.Parse(solnorexValue);
+                    intValue = double.Parse(solnorexValue, CultureInfo.InvariantCulture);
                     stringValue = false;
                 }
                 else if (eventName.Equals("battery"))
                 {
                     propKey = "Battery";
-                    intValue = double.Parse(solnorexValue);
+                    intValue = double.Parse(solnorexValue, CultureInfo.InvariantCulture);
                 }
                 else if (eventName.Equals("tamper"))
                 {
@@ -664,22 +668,22 @@ namespace HSPI_Solnorex
                 else if (eventName.Equals("voltage"))
                 {
                     propKey = "VoltageMeasurement";
-                    intValue = double.Parse(solnorexValue);
+                    intValue = double.Parse(solnorexValue, CultureInfo.InvariantCulture);
                 }
                 else if (eventName.Equals("power"))
                 {
                     propKey = "PowerMeter";
-                    intValue = double.Parse(solnorexValue);
+                    intValue = double.Parse(solnorexValue, CultureInfo.InvariantCulture);
                 }
                 else if (eventName.Equals("current"))
                 {
                     propKey = "EnergyMeter";
-                    intValue = double.Parse(solnorexValue);
+                    intValue = double.Parse(solnorexValue, CultureInfo.InvariantCulture);
                 }
                 else if (eventName.Equals("energy"))
                 {
                     propKey = "EnergyMeter";
-                    intValue = double.Parse(solnorexValue);
+                    intValue = double.Parse(solnorexValue, CultureInfo.InvariantCulture);
                 }
                 else if (eventName.Equals("tamper"))
                 {
@@ -699,19 +703,19 @@ namespace HSPI_Solnorex
                 {
                     propKey = "PushableButton";
                     stringValue = false;
-                    intValue = double.Parse(solnorexValue);
+                    intValue = double.Parse(solnorexValue, CultureInfo.InvariantCulture);
                 }
                 else if (eventName.Equals("released"))
                 {
                     propKey = "ReleasableButton";
                     stringValue = false;
-                    intValue = double.Parse(solnorexValue);
+                    intValue = double.Parse(solnorexValue, CultureInfo.InvariantCulture);
                 }
                 else if (eventName.Equals("held"))
                 {
                     propKey = "HoldableButton";
                     stringValue = false;
-                    intValue = double.Parse(solnorexValue);
+                    intValue = double.Parse(solnorexValue, CultureInfo.InvariantCulture);
                 }
                 else if (eventName.Equals("contact"))
                 {
@@ -720,19 +724,19 @@ namespace HSPI_Solnorex
                 else if (eventName.Equals("colorTemperature"))
                 {
                     propKey = "ColorTemperature";
-                    intValue = double.Parse(solnorexValue);
+                    intValue = double.Parse(solnorexValue, CultureInfo.InvariantCulture);
                     stringValue = false;
                 }
                 else if (eventName.Equals("hue"))
                 {
                     propKey = "hue";
-                    intValue = double.Parse(solnorexValue);
+                    intValue = double.Parse(solnorexValue, CultureInfo.InvariantCulture);
                     stringValue = false;
                 }
                 else if (eventName.Equals("saturation"))
                 {
                     propKey = "saturation";
-                    intValue = double.Parse(solnorexValue);
+                    intValue = double.Parse(solnorexValue, CultureInfo.InvariantCulture);
                     stringValue = false;
                 }
                 else if (eventName.Equals("colorMode"))
@@ -786,7 +790,7 @@ namespace HSPI_Solnorex
                 else if (eventName.Equals("activityLevel"))
                 {
                     propKey = "ActivityLevel";
-                    intValue = double.Parse(solnorexValue);
+                    intValue = double.Parse(solnorexValue, CultureInfo.InvariantCulture);
                     stringValue = false;
                 }
                 else if (eventName.Equals("button"))
@@ -804,13 +808,13 @@ namespace HSPI_Solnorex
                 else if (eventName.Equals("tiltAngle"))
                 {
                     propKey = "TiltAngle";
-                    intValue = double.Parse(solnorexValue);
+                    intValue = double.Parse(solnorexValue, CultureInfo.InvariantCulture);
                     stringValue = false;
                 }
                 else if (eventName.Equals("pressure"))
                 {
                     propKey = "AtmosphericPressure";
-                    intValue = double.Parse(solnorexValue);
+                    intValue = double.Parse(solnorexValue, CultureInfo.InvariantCulture);
                     stringValue = false;
                 }
                 else if (eventName.Equals("weather"))
@@ -822,31 +826,31 @@ namespace HSPI_Solnorex
                 else if (eventName.Equals("windSpeed"))
                 {
                     propKey = "WindSpeed";
-                    intValue = double.Parse(solnorexValue);
+                    intValue = double.Parse(solnorexValue, CultureInfo.InvariantCulture);
                     stringValue = false;
                 }
                 else if (eventName.Equals("windDirection"))
                 {
                     propKey = "WindDirection";
-                    intValue = double.Parse(solnorexValue);
+                    intValue = double.Parse(solnorexValue, CultureInfo.InvariantCulture);
                     stringValue = false;
                 }
                 else if (eventName.Equals("heatingSetpoint"))
                 {
                     propKey = "HeatingSetpoint";
-                    intValue = double.Parse(solnorexValue);
+                    intValue = double.Parse(solnorexValue, CultureInfo.InvariantCulture);
                     stringValue = false;
                 }
                 else if (eventName.Equals("coolingSetpoint"))
                 {
                     propKey = "CoolingSetpoint";
-                    intValue = double.Parse(solnorexValue);
+                    intValue = double.Parse(solnorexValue, CultureInfo.InvariantCulture);
                     stringValue = false;
                 }
                 else if (eventName.Equals("thermostatSetpoint"))
                 {
                     propKey = "ThermostatSetpoint";
-                    intValue = double.Parse(solnorexValue);
+                    intValue = double.Parse(solnorexValue, CultureInfo.InvariantCulture);
                     stringValue = false;
                 }
 

@@ -1,6 +1,7 @@
 using static HSPI_Solnorex.Solnorex.Models.DeviceModel;
 using Newtonsoft.Json;
 using System;
+using System.Globalization;
 using LogType = HSPI_Solnorex.LogType;
 
 namespace HSPI_Solnorex
@@ -57,10 +58,9 @@ namespace HSPI_Solnorex
                         {
                             // Double.Parse runs before the map lookup, so a reading that cannot be
                             // parsed throws even when no HomeSeer device exists for it. The parse
-                            // uses the current culture, so "21.5" is read according to the
-                            // machine's decimal separator. The same holds for every numeric
-                            // attribute below.
-                            value = Double.Parse(solnorexDevice.attributes.battery);
+                            // reads the hub's point as the decimal separator, whatever the
+                            // machine's culture. The same holds for every numeric attribute below.
+                            value = Double.Parse(solnorexDevice.attributes.battery, CultureInfo.InvariantCulture);
 
                             // The map key is the hub device id joined to a fixed suffix. Each
                             // suffix must match, character for character and in case, the suffix
@@ -145,7 +145,7 @@ namespace HSPI_Solnorex
 
                         if (solnorexDevice.attributes.power != null)
                         {
-                            value = Double.Parse(solnorexDevice.attributes.power);
+                            value = Double.Parse(solnorexDevice.attributes.power, CultureInfo.InvariantCulture);
 
                             String hsDeviceExtendedID = solnorexDevice.id + "_PowerMeter";
 
@@ -234,7 +234,7 @@ namespace HSPI_Solnorex
                         if (solnorexDevice.attributes.temperature != null)
                         {
 
-                            value = Double.Parse(solnorexDevice.attributes.temperature);
+                            value = Double.Parse(solnorexDevice.attributes.temperature, CultureInfo.InvariantCulture);
 
                             String hsDeviceExtendedID = solnorexDevice.id + "_TemperatureMeasurement";
 
@@ -265,7 +265,7 @@ namespace HSPI_Solnorex
 
                         if (solnorexDevice.attributes.energy != null)
                         {
-                            value = Double.Parse(solnorexDevice.attributes.energy);
+                            value = Double.Parse(solnorexDevice.attributes.energy, CultureInfo.InvariantCulture);
 
                             String hsDeviceExtendedID = solnorexDevice.id + "_EnergyMeter";
 
@@ -279,7 +279,7 @@ namespace HSPI_Solnorex
 
                         if (solnorexDevice.attributes.voltage != null)
                         {
-                            value = Double.Parse(solnorexDevice.attributes.voltage);
+                            value = Double.Parse(solnorexDevice.attributes.voltage, CultureInfo.InvariantCulture);
 
                             String hsDeviceExtendedID = solnorexDevice.id + "_VoltageMeasurement";
 
@@ -371,7 +371,7 @@ namespace HSPI_Solnorex
                         }
                         if (solnorexDevice.attributes.activityLevel != null)
                         {
-                            value = Double.Parse(solnorexDevice.attributes.activityLevel);
+                            value = Double.Parse(solnorexDevice.attributes.activityLevel, CultureInfo.InvariantCulture);
 
                             String hsDeviceExtendedID = solnorexDevice.id + "_ActivityLevel";
 
@@ -383,7 +383,7 @@ namespace HSPI_Solnorex
                         }
                         if (solnorexDevice.attributes.tiltAngle != null)
                         {
-                            value = Double.Parse(solnorexDevice.attributes.tiltAngle);
+                            value = Double.Parse(solnorexDevice.attributes.tiltAngle, CultureInfo.InvariantCulture);
 
                             String hsDeviceExtendedID = solnorexDevice.id + "_TiltAngle";
 
@@ -395,7 +395,7 @@ namespace HSPI_Solnorex
                         }
                         if (solnorexDevice.attributes.pressure != null)
                         {
-                            value = Double.Parse(solnorexDevice.attributes.pressure);
+                            value = Double.Parse(solnorexDevice.attributes.pressure, CultureInfo.InvariantCulture);
 
                             String hsDeviceExtendedID = solnorexDevice.id + "_AtmosphericPressure";
 
@@ -420,7 +420,7 @@ namespace HSPI_Solnorex
                         }
                         if (solnorexDevice.attributes.windDirection != null)
                         {
-                            value = Double.Parse(solnorexDevice.attributes.windDirection);
+                            value = Double.Parse(solnorexDevice.attributes.windDirection, CultureInfo.InvariantCulture);
 
                             String hsDeviceExtendedID = solnorexDevice.id + "_WindDirection";
 
@@ -433,7 +433,7 @@ namespace HSPI_Solnorex
                         }
                         if (solnorexDevice.attributes.windSpeed != null)
                         {
-                            value = Double.Parse(solnorexDevice.attributes.windSpeed);
+                            value = Double.Parse(solnorexDevice.attributes.windSpeed, CultureInfo.InvariantCulture);
 
                             String hsDeviceExtendedID = solnorexDevice.id + "_WindSpeed";
 
@@ -465,7 +465,7 @@ namespace HSPI_Solnorex
                         }
                         if (solnorexDevice.attributes.illuminance != null)
                         {
-                            value = Double.Parse(solnorexDevice.attributes.illuminance);
+                            value = Double.Parse(solnorexDevice.attributes.illuminance, CultureInfo.InvariantCulture);
 
                             String hsDeviceExtendedID = solnorexDevice.id + "_IlluminanceMeasurement";
 
@@ -478,7 +478,7 @@ namespace HSPI_Solnorex
                         }
                         if (solnorexDevice.attributes.coolingSetpoint != null)
                         {
-                            value = Double.Parse(solnorexDevice.attributes.coolingSetpoint);
+                            value = Double.Parse(solnorexDevice.attributes.coolingSetpoint, CultureInfo.InvariantCulture);
 
                             String hsDeviceExtendedID = solnorexDevice.id + "_CoolingSetpoint";
 
@@ -491,7 +491,7 @@ namespace HSPI_Solnorex
                         }
                         if (solnorexDevice.attributes.heatingSetpoint != null)
                         {
-                            value = Double.Parse(solnorexDevice.attributes.heatingSetpoint);
+                            value = Double.Parse(solnorexDevice.attributes.heatingSetpoint, CultureInfo.InvariantCulture);
 
                             String hsDeviceExtendedID = solnorexDevice.id + "_HeatingSetpoint";
 
@@ -504,7 +504,7 @@ namespace HSPI_Solnorex
                         }
                         if (solnorexDevice.attributes.humidity != null)
                         {
-                            value = Double.Parse(solnorexDevice.attributes.humidity);
+                            value = Double.Parse(solnorexDevice.attributes.humidity, CultureInfo.InvariantCulture);
 
                             String hsDeviceExtendedID = solnorexDevice.id + "_RelativeHumidityMeasurement";
 
@@ -581,7 +581,7 @@ namespace HSPI_Solnorex
                         }
                         if (solnorexDevice.attributes.thermostatSetpoint != null)
                         {
-                            value = Double.Parse(solnorexDevice.attributes.thermostatSetpoint);
+                            value = Double.Parse(solnorexDevice.attributes.thermostatSetpoint, CultureInfo.InvariantCulture);
 
                             String hsDeviceExtendedID = solnorexDevice.id + "_ThermostatSetpoint";
 
@@ -611,7 +611,7 @@ namespace HSPI_Solnorex
                         }
                         if (solnorexDevice.attributes.colorTemperature != null)
                         {
-                            value = Double.Parse(solnorexDevice.attributes.colorTemperature);
+                            value = Double.Parse(solnorexDevice.attributes.colorTemperature, CultureInfo.InvariantCulture);
 
                             String hsDeviceExtendedID = solnorexDevice.id + "_ColorTemperature";
 
@@ -623,7 +623,7 @@ namespace HSPI_Solnorex
                         }
                         if (solnorexDevice.attributes.level != null)
                         {
-                            value = Double.Parse(solnorexDevice.attributes.level);
+                            value = Double.Parse(solnorexDevice.attributes.level, CultureInfo.InvariantCulture);
 
                             // The level attribute is keyed as "_SwitchLevel", not "_Level".
                             String hsDeviceExtendedID = solnorexDevice.id + "_SwitchLevel";
@@ -664,7 +664,7 @@ namespace HSPI_Solnorex
                         {
                             // Hue and saturation are passed through as numbers without any range
                             // conversion.
-                            value = Double.Parse(solnorexDevice.attributes.hue);
+                            value = Double.Parse(solnorexDevice.attributes.hue, CultureInfo.InvariantCulture);
 
                             String hsDeviceExtendedID = solnorexDevice.id + "_hue";
 
@@ -676,7 +676,7 @@ namespace HSPI_Solnorex
                         }
                         if (solnorexDevice.attributes.saturation != null)
                         {
-                            value = Double.Parse(solnorexDevice.attributes.saturation);
+                            value = Double.Parse(solnorexDevice.attributes.saturation, CultureInfo.InvariantCulture);
 
                             String hsDeviceExtendedID = solnorexDevice.id + "_saturation";
 

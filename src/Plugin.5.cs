@@ -88,6 +88,8 @@ namespace HSPI_Solnorex
                     // is created for them.
                     if (solnorexDevices[i].capabilities != null)
                     {
+                        // A device without a type is taken as one of no type named below.
+                        if (solnorexDevices[i].type == null) solnorexDevices[i].type = "";
                         var hubDeviceName = solnorexDevices[i].label;
                         var hubDeviceKey = solnorexDevices[i].id;
                         info = _friendlyName + ' ' + hubDeviceName + ' ' + hubDeviceKey;
@@ -119,9 +121,6 @@ namespace HSPI_Solnorex
                         #region Speaker Features
                         if (solnorexDevices[i].capabilities.Contains("SpeechSynthesis"))
                         {
-                            // The type field is dereferenced without a null check. A device with
-                            // capabilities but no type makes this throw into the outer catch,
-                            // which stops processing every remaining device.
                             if (solnorexDevices[i].type.Equals("Echo Speaks Device"))
                             {
                                 var childDeviceType = "playAnnouncement";
@@ -898,9 +897,9 @@ namespace HSPI_Solnorex
                     }
                 }
 
-                // The map is saved only after every device has been processed. An exception
-                // anywhere above skips the save, so devices created before the failure are not
-                // persisted on this pass.
+                // The map is saved once every device has been processed, or by the catch below
+                // when an exception ends the pass early, so devices created before the failure
+                // are kept.
                 var solnorexUtils = new SolnorexUtils(_hs);
                 solnorexUtils.Save(solnorexDeviceMap);
             }
@@ -911,6 +910,7 @@ namespace HSPI_Solnorex
                 // reference.
                 Console.WriteLine("CheckAndCreateDevices Progress " + progress + ", Error: " + ex.Message);
                 _utils.Log("CheckAndCreateDevices Progress " + progress + ", Info: " + info + ", Error: " + ex.Message, LogType.Debug);
+                new SolnorexUtils(_hs).Save(solnorexDeviceMap);
             }
         }
 

@@ -468,7 +468,7 @@ namespace HSPI_Solnorex
 
                     colLevelGraph = new HomeSeerAPI.VSVGPairs.VGPair();
                     colLevelGraph.PairType = HomeSeerAPI.VSVGPairs.VSVGPairType.Range;
-                    colLevelGraph.RangeStart = 11;
+                    colLevelGraph.RangeStart = 20;
                     colLevelGraph.RangeEnd = 20;
                     colLevelGraph.Graphic = "/images/HomeSeer/status/dim-20.gif";
                     _hs.DeviceVGP_AddPair(dev_ref, colLevelGraph);
@@ -477,7 +477,7 @@ namespace HSPI_Solnorex
                     colLevelGraph.PairType = HomeSeerAPI.VSVGPairs.VSVGPairType.Range;
                     colLevelGraph.RangeStart = 21;
                     colLevelGraph.RangeEnd = 29;
-                    colLevelGraph.Graphic = "/images/HomeSeer/status/dim-30.gif";
+                    colLevelGraph.Graphic = "/images/HomeSeer/status/dim-20.gif";
                     _hs.DeviceVGP_AddPair(dev_ref, colLevelGraph);
 
                     colLevelGraph = new HomeSeerAPI.VSVGPairs.VGPair();
@@ -1229,7 +1229,7 @@ namespace HSPI_Solnorex
                     var colWindGraph = new HomeSeerAPI.VSVGPairs.VGPair();
                     colWindGraph.PairType = HomeSeerAPI.VSVGPairs.VSVGPairType.Range;
                     colWindGraph.RangeStart = 0;
-                    colWindGraph.RangeEnd = 10;
+                    colWindGraph.RangeEnd = 100;
                     colWindGraph.Graphic = "/images/HomeSeer/status/repeat.png";
                     _hs.DeviceVGP_AddPair(dev_ref, colWindGraph);
                 }

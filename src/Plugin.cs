@@ -153,7 +153,7 @@ namespace HSPI_Solnorex
             try
             {
                 string line;
-                System.IO.StreamReader file = new System.IO.StreamReader(fileToOpenF);
+                using (System.IO.StreamReader file = new System.IO.StreamReader(fileToOpenF))
                 while ((line = file.ReadLine()) != null && line != "")
                 {
                     string pattern = "{\"source\":\"DEVICE\"";

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -51,6 +52,20 @@ namespace HSPI_Solnorex.Tests
             {
                 Server.Stop();
                 File.Delete(DataFile);
+            }
+        }
+
+        /// <summary>This thread and every new one write 21.5 as "21,5" until disposed.</summary>
+        private sealed class CommaCulture : IDisposable
+        {
+            private readonly CultureInfo _was = CultureInfo.CurrentCulture;
+
+            public CommaCulture() => CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+
+            public void Dispose()
+            {
+                CultureInfo.DefaultThreadCurrentCulture = null;
+                CultureInfo.CurrentCulture = _was;
             }
         }
 
@@ -120,12 +135,13 @@ namespace HSPI_Solnorex.Tests
         public void StartSyncsEveryMappedAttribute()
         {
             using (var hub = new SampleHub())
+            using (new CommaCulture())
             using (var plugin = Connected(hub))
             {
                 Assert.Equal("255", Value(plugin, "12", "Switch"));
                 Assert.Equal("40", Value(plugin, "12", "SwitchLevel"));
                 Assert.Equal("87", Value(plugin, "13", "Battery"));
-                Assert.Equal("21.5", Value(plugin, "13", "TemperatureMeasurement"));
+                Assert.Equal(21.5.ToString(), Value(plugin, "13", "TemperatureMeasurement"));
                 Assert.Equal("120", Value(plugin, "13", "IlluminanceMeasurement"));
                 Assert.Equal("3", Value(plugin, "15", "ThermostatMode"));
                 Assert.Equal("0", Value(plugin, "15", "ThermostatFanMode"));
@@ -170,16 +186,55 @@ namespace HSPI_Solnorex.Tests
         [Fact]
         public void LiveEventsSetValuesStringsAndModes()
         {
-            using (var hub = new SampleHub())
+            // One mode's name starts with another's, one holds brackets.
+            using (var hub = new SampleHub(h => h["modes"] = new JArray(h["modes"].Concat(JArray.Parse("[{\"active\":false,\"id\":5,\"name\":\"Daytime\"},{\"active\":false,\"id\":6,\"name\":\"Away (long)\"}]")))))
+            using (new CommaCulture())
             using (var plugin = Connected(hub))
             {
                 string night = plugin.Run("devices").Split('\n').Single(d => d.Contains("| Night |")).Split('|')[0].Trim();
                 hub.Server.Send("{\"source\":\"DEVICE\",\"name\":\"switch\",\"displayName\":\"Lamp\",\"value\":\"off\",\"deviceId\":12}");
                 hub.Server.Send("{\"source\":\"DEVICE\",\"name\":\"colorName\",\"displayName\":\"Color Bulb\",\"value\":\"Blue\",\"deviceId\":16}");
+                hub.Server.Send("{\"source\":\"DEVICE\",\"name\":\"temperature\",\"displayName\":\"Hall Motion\",\"value\":\"22.5\",\"deviceId\":13}");
                 hub.Server.Send("{\"source\":\"LOCATION\",\"name\":\"mode\",\"value\":\"Night\",\"displayName\":\"Solnorex Hub\",\"deviceId\":null}");
                 plugin.WaitFor("Device " + night + " Night: value 255");
                 plugin.WaitFor("colorName: string \"Blue\"");
                 Assert.Equal("0", Value(plugin, "12", "Switch"));
+                Assert.Equal(22.5.ToString(), Value(plugin, "13", "TemperatureMeasurement"));
+
+                foreach (var (id, mode) in new[] { ("1", "Day"), ("6", "Away (long)") })
+                {
+                    hub.Server.Send("{\"source\":\"LOCATION\",\"name\":\"mode\",\"value\":\"" + mode + "\",\"displayName\":\"Solnorex Hub\",\"deviceId\":null}");
+                    plugin.WaitFor("Device " + Ref(plugin, id, mode) + " " + mode + ": value 255");
+                }
+                Assert.Equal("0", Value(plugin, "5", "Daytime"));
+            }
+        }
+
+        [Fact]
+        public void AHubThatIsGoneIsRetriedByOneLoopUntilItIsBack()
+        {
+            var console = new StringWriter();
+            var writer = TextWriter.Synchronized(console);
+            var was = Console.Out;
+            Console.SetOut(writer);
+            try
+            {
+                using (var hub = new SampleHub())
+                using (var plugin = Connected(hub))
+                {
+                    hub.Server.Stop();
+                    // A retry every 5 seconds, each failing with one more close: the first close
+                    // and two retries in 12 seconds.
+                    Thread.Sleep(12000);
+                    lock (writer) Assert.Equal(3, console.ToString().Split('\n').Count(l => l.StartsWith("Websocket Closed")));
+                    int back = hub.Output.Length;
+                    hub.Server.Start();
+                    hub.WaitFor("websocket client connected", back);
+                }
+            }
+            finally
+            {
+                Console.SetOut(was);
             }
         }
 
@@ -228,6 +283,7 @@ namespace HSPI_Solnorex.Tests
                     ("14", "speak", "0", "Dinner is ready", "device 14 (Echo Kitchen): setVolumeSpeakAndRestore 50,Dinner is ready,40"),
                     ("14", "play", "3", "", "device 14 (Echo Kitchen): playFlashBrief 50,40"),
                     ("14", "playAnnouncement", "0", "Welcome", "device 14 (Echo Kitchen): playAnnouncement Welcome"),
+                    ("14", "speak", "0", "Is it 5/6? #1", "device 14 (Echo Kitchen): setVolumeSpeakAndRestore 50,Is it 5/6? #1,40"),
                     ("14", "mute", "0", "", "device 14 (Echo Kitchen): mute"),
                     ("14", "status", "128", "", "device 14 (Echo Kitchen): pause"),
                     ("14", "volume", "-200", "", "device 14 (Echo Kitchen): volumeUp"),
@@ -384,6 +440,9 @@ namespace HSPI_Solnorex.Tests
                     hub.WaitFor("device 12 (Lamp): off");
                     plugin.Run("post SolnorexConfig id=oConnect");
                     Assert.Single(hub.Output.Split('\n'), l => l == "device 12 (Lamp): off");
+                    // Shut down while the hub is up: a socket the hub closes on a running
+                    // plug-in is retried, and the retry would join the next test's hub.
+                    plugin.Run("shutdown");
                 }
             }
         }
