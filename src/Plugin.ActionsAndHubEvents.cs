@@ -34,7 +34,7 @@ namespace HSPI_Solnorex
         /// </summary>
         public Boolean ActionConfigured(IPlugInAPI.strTrigActInfo actInfo)
         {
-            Boolean deviceTypeDone = false;
+            Boolean deviceCodeDone = false;
             Boolean houseCodeDone = false;
 
             string UID = actInfo.UID.ToString();
@@ -65,10 +65,10 @@ namespace HSPI_Solnorex
                 }
                 if (key.Contains("DeviceCodes_" + UID) && !string.IsNullOrEmpty((string)thisHsAction[key]))
                 {
-                    deviceTypeDone = true;
+                    deviceCodeDone = true;
                 }
             }
-            return houseCodeDone && deviceTypeDone;
+            return houseCodeDone && deviceCodeDone;
         }
 
         public string ActionBuildUI(string uniqueString, IPlugInAPI.strTrigActInfo actInfo)
@@ -183,10 +183,9 @@ namespace HSPI_Solnorex
                 thisHsAction = new HsAction();
 
 
-            NameValueCollection parts = postData;
             try
             {
-                foreach (string keyName in parts.Keys)
+                foreach (string keyName in postData.Keys)
                 {
                     if (keyName != null && !String.IsNullOrEmpty(keyName))
                     {
@@ -194,14 +193,14 @@ namespace HSPI_Solnorex
                         {
                             // The posted value is the first argument and the control name the
                             // second; the readers use the key name to find the value.
-                            thisHsAction.Add(parts[keyName], keyName);
+                            thisHsAction.Add(postData[keyName], keyName);
                         }
                     }
                 }
 
                 // When serialization fails, the error text goes to sResult, which the host shows
                 // to the user, and DataOut keeps its earlier data.
-                if (!this._utils.SerializeObject((object)thisHsAction, ref multiReturn.DataOut))
+                if (!this._utils.SerializeObject(thisHsAction, ref multiReturn.DataOut))
                 {
                     multiReturn.sResult = Utils.PluginName +
                                           " Error, Serialization failed. Signal Action not added.";
@@ -474,12 +473,11 @@ namespace HSPI_Solnorex
             _utils.Log("Message received: " + msg, LogType.Debug);
 
             //converts the websocketsharp message to a SolnorexMessage for easy handling
-            SolnorexEvent solnorexMessage = null;
-            solnorexMessage = JsonConvert.DeserializeObject<SolnorexEvent>(msg);
+            SolnorexEvent solnorexMessage = JsonConvert.DeserializeObject<SolnorexEvent>(msg);
 
             string propKey = "";
-            double intValue = 0;
-            bool stringValue = false;
+            double deviceValue = 0;
+            bool valueIsString = false;
 
             string eventName = solnorexMessage.name;
             int? solnorexDeviceId = solnorexMessage.deviceId;
@@ -487,24 +485,24 @@ namespace HSPI_Solnorex
             if (solnorexMessage.source.Equals("LOCATION"))
             {
 
-                string locationonValue = "";
+                string activeModeKey = "";
                 List<string> keys = new List<string>();
                 // The mode name is matched literally and in full, so "Day" does not match
                 // "Daytime".
-                Regex locationon = new Regex(@"^\d+_mode_" + Regex.Escape(solnorexValue) + "$");
-                Regex locationKeys = new Regex(@"\d+_mode_\w+");
+                Regex activeModePattern = new Regex(@"^\d+_mode_" + Regex.Escape(solnorexValue) + "$");
+                Regex modeKeyPattern = new Regex(@"\d+_mode_\w+");
                 foreach (string key in solnorexDeviceMap.Keys)
                 {
-                    var match = locationKeys.Match(key);
+                    var match = modeKeyPattern.Match(key);
                     if (match.Success)
                     {
                         keys.Add(key);
                     }
 
-                    var match1 = locationon.Match(key);
-                    if (match1.Success)
+                    var activeModeMatch = activeModePattern.Match(key);
+                    if (activeModeMatch.Success)
                     {
-                        locationonValue = key;
+                        activeModeKey = key;
                     }
                 }
                 // Every mode device gets written on each location event: the one matching the new
@@ -512,24 +510,24 @@ namespace HSPI_Solnorex
                 // a match exists, and all read off when none does.
                 foreach (string key in keys)
                 {
-                    if (key == locationonValue)
+                    if (key == activeModeKey)
                     {
-                        int ref_ = solnorexDeviceMap[locationonValue];
-                        intValue = 255;
-                        _hs.SetDeviceValueByRef(ref_, intValue, true);
+                        int ref_ = solnorexDeviceMap[activeModeKey];
+                        deviceValue = 255;
+                        _hs.SetDeviceValueByRef(ref_, deviceValue, true);
                     }
                     else
                     {
                         int ref_ = solnorexDeviceMap[key];
-                        intValue = 0;
-                        _hs.SetDeviceValueByRef(ref_, intValue, true);
+                        deviceValue = 0;
+                        _hs.SetDeviceValueByRef(ref_, deviceValue, true);
                     }
                 }
 
 
             }
             //finding the value of the message event
-            string result;
+            string deviceKey;
 
             // A LOCATION event falls through to here as well, but only DEVICE events reach the
             // per-device mapping below; an event with a null source throws on Equals before either
@@ -544,7 +542,7 @@ namespace HSPI_Solnorex
                 }
 
                 // Echo devices are handled first, but the generic name chain below still runs
-                // afterwards and can overwrite propKey and intValue, e.g. an Echo "volume" event
+                // afterwards and can overwrite propKey and deviceValue, e.g. an Echo "volume" event
                 // ends with propKey "volume" from the later branch.
                 if (solnorexMessage.displayName.StartsWith("Echo", StringComparison.Ordinal))
                 {
@@ -554,17 +552,17 @@ namespace HSPI_Solnorex
                         // double.Parse throws FormatException on non-numeric text, which aborts
                         // the whole message handler; this holds for every double.Parse in this
                         // method.
-                        intValue = double.Parse(solnorexValue, CultureInfo.InvariantCulture);
+                        deviceValue = double.Parse(solnorexValue, CultureInfo.InvariantCulture);
                     }
                     else if (eventName.Equals("mute"))
                     {
                         if (solnorexValue.Equals("unmuted"))
                         {
-                            intValue = 255;
+                            deviceValue = 255;
                         }
                         else if (solnorexValue.Equals("paused"))
                         {
-                            intValue = 128;
+                            deviceValue = 128;
                         }
                     }
                     else if (eventName.Equals("status"))
@@ -572,16 +570,16 @@ namespace HSPI_Solnorex
                         propKey = "status";
                         if (solnorexValue.Equals("playing"))
                         {
-                            intValue = 255;
+                            deviceValue = 255;
                         }
                         else if (solnorexValue.Equals("paused"))
                         {
-                            intValue = 128;
+                            deviceValue = 128;
                         }
                     }
                     else
                     {
-                        stringValue = true;
+                        valueIsString = true;
                     }
                 }
                 else if (solnorexMessage.displayName.StartsWith("Roku", StringComparison.Ordinal))
@@ -596,12 +594,12 @@ namespace HSPI_Solnorex
 
 
                 // This chain keys on the event name only; the value-word checks further down run
-                // afterwards and override intValue whenever the value is a known word such as "on"
+                // afterwards and override deviceValue whenever the value is a known word such as "on"
                 // or "open".
                 if (eventName.Equals("channel"))
                 {
                     propKey = "tvChannel";
-                    intValue = double.Parse(solnorexValue, CultureInfo.InvariantCulture);
+                    deviceValue = double.Parse(solnorexValue, CultureInfo.InvariantCulture);
                 }
                 else if (eventName.Equals("securityKeypad"))
                 {
@@ -611,14 +609,14 @@ namespace HSPI_Solnorex
                 {
                     propKey = "Alarm";
                     // The sounding states use the device's pair values; "off" is mapped below.
-                    if (solnorexValue == "strobe") intValue = 100;
-                    else if (solnorexValue == "siren") intValue = 200;
-                    else if (solnorexValue == "both") intValue = 255;
+                    if (solnorexValue == "strobe") deviceValue = 100;
+                    else if (solnorexValue == "siren") deviceValue = 200;
+                    else if (solnorexValue == "both") deviceValue = 255;
                 }
                 else if (eventName.Equals("volume"))
                 {
                     propKey = "volume";
-                    intValue = double.Parse(solnorexValue, CultureInfo.InvariantCulture);
+                    deviceValue = double.Parse(solnorexValue, CultureInfo.InvariantCulture);
 
                 }
                 else if (eventName.Equals("motion"))
@@ -637,29 +635,29 @@ namespace HSPI_Solnorex
                 {
                     propKey = "SwitchLevel";
                     // Levels are rounded to whole numbers, so 42.6 becomes 43.
-                    intValue = Math.Round(double.Parse(solnorexValue, CultureInfo.InvariantCulture));
-                    stringValue = false;
+                    deviceValue = Math.Round(double.Parse(solnorexValue, CultureInfo.InvariantCulture));
+                    valueIsString = false;
                 }
                 else if (eventName.Equals("illuminance"))
                 {
                     propKey = "IlluminanceMeasurement";
-                    intValue = double.Parse(solnorexValue, CultureInfo.InvariantCulture);
+                    deviceValue = double.Parse(solnorexValue, CultureInfo.InvariantCulture);
                 }
                 else if (eventName.Equals("temperature"))
                 {
                     propKey = "TemperatureMeasurement";
-                    intValue = double.Parse(solnorexValue, CultureInfo.InvariantCulture);
+                    deviceValue = double.Parse(solnorexValue, CultureInfo.InvariantCulture);
                 }
                 else if (eventName.Equals("humidity"))
                 {
                     propKey = "RelativeHumidityMeasurement";
-                    intValue = double.Parse(solnorexValue, CultureInfo.InvariantCulture);
-                    stringValue = false;
+                    deviceValue = double.Parse(solnorexValue, CultureInfo.InvariantCulture);
+                    valueIsString = false;
                 }
                 else if (eventName.Equals("battery"))
                 {
                     propKey = "Battery";
-                    intValue = double.Parse(solnorexValue, CultureInfo.InvariantCulture);
+                    deviceValue = double.Parse(solnorexValue, CultureInfo.InvariantCulture);
                 }
                 else if (eventName.Equals("tamper"))
                 {
@@ -668,22 +666,22 @@ namespace HSPI_Solnorex
                 else if (eventName.Equals("voltage"))
                 {
                     propKey = "VoltageMeasurement";
-                    intValue = double.Parse(solnorexValue, CultureInfo.InvariantCulture);
+                    deviceValue = double.Parse(solnorexValue, CultureInfo.InvariantCulture);
                 }
                 else if (eventName.Equals("power"))
                 {
                     propKey = "PowerMeter";
-                    intValue = double.Parse(solnorexValue, CultureInfo.InvariantCulture);
+                    deviceValue = double.Parse(solnorexValue, CultureInfo.InvariantCulture);
                 }
                 else if (eventName.Equals("current"))
                 {
                     propKey = "EnergyMeter";
-                    intValue = double.Parse(solnorexValue, CultureInfo.InvariantCulture);
+                    deviceValue = double.Parse(solnorexValue, CultureInfo.InvariantCulture);
                 }
                 else if (eventName.Equals("energy"))
                 {
                     propKey = "EnergyMeter";
-                    intValue = double.Parse(solnorexValue, CultureInfo.InvariantCulture);
+                    deviceValue = double.Parse(solnorexValue, CultureInfo.InvariantCulture);
                 }
                 else if (eventName.Equals("tamper"))
                 {
@@ -696,26 +694,26 @@ namespace HSPI_Solnorex
                 else if (eventName.Equals("threeAxis"))
                 {
                     propKey = "ThreeAxis";
-                    intValue = 0;
-                    stringValue = true;
+                    deviceValue = 0;
+                    valueIsString = true;
                 }
                 else if (eventName.Equals("pushed"))
                 {
                     propKey = "PushableButton";
-                    stringValue = false;
-                    intValue = double.Parse(solnorexValue, CultureInfo.InvariantCulture);
+                    valueIsString = false;
+                    deviceValue = double.Parse(solnorexValue, CultureInfo.InvariantCulture);
                 }
                 else if (eventName.Equals("released"))
                 {
                     propKey = "ReleasableButton";
-                    stringValue = false;
-                    intValue = double.Parse(solnorexValue, CultureInfo.InvariantCulture);
+                    valueIsString = false;
+                    deviceValue = double.Parse(solnorexValue, CultureInfo.InvariantCulture);
                 }
                 else if (eventName.Equals("held"))
                 {
                     propKey = "HoldableButton";
-                    stringValue = false;
-                    intValue = double.Parse(solnorexValue, CultureInfo.InvariantCulture);
+                    valueIsString = false;
+                    deviceValue = double.Parse(solnorexValue, CultureInfo.InvariantCulture);
                 }
                 else if (eventName.Equals("contact"))
                 {
@@ -724,25 +722,25 @@ namespace HSPI_Solnorex
                 else if (eventName.Equals("colorTemperature"))
                 {
                     propKey = "ColorTemperature";
-                    intValue = double.Parse(solnorexValue, CultureInfo.InvariantCulture);
-                    stringValue = false;
+                    deviceValue = double.Parse(solnorexValue, CultureInfo.InvariantCulture);
+                    valueIsString = false;
                 }
                 else if (eventName.Equals("hue"))
                 {
                     propKey = "hue";
-                    intValue = double.Parse(solnorexValue, CultureInfo.InvariantCulture);
-                    stringValue = false;
+                    deviceValue = double.Parse(solnorexValue, CultureInfo.InvariantCulture);
+                    valueIsString = false;
                 }
                 else if (eventName.Equals("saturation"))
                 {
                     propKey = "saturation";
-                    intValue = double.Parse(solnorexValue, CultureInfo.InvariantCulture);
-                    stringValue = false;
+                    deviceValue = double.Parse(solnorexValue, CultureInfo.InvariantCulture);
+                    valueIsString = false;
                 }
                 else if (eventName.Equals("colorMode"))
                 {
                     propKey = "colorMode";
-                    stringValue = true;
+                    valueIsString = true;
                 }
                 else if (eventName.ToUpper().Equals("RGB"))
                 {
@@ -755,17 +753,17 @@ namespace HSPI_Solnorex
                     // throwing; a value shorter than two characters still throws from Substring.
                     if (splitRGB.Length == 3)
                     {
-                        intValue = Convert.ToDouble((Convert.ToInt32(splitRGB[0]) << 16) + (Convert.ToInt32(splitRGB[1]) << 8) + (Convert.ToInt32(splitRGB[2])));
+                        deviceValue = Convert.ToDouble((Convert.ToInt32(splitRGB[0]) << 16) + (Convert.ToInt32(splitRGB[1]) << 8) + (Convert.ToInt32(splitRGB[2])));
                     }
                     else
                     {
-                        intValue = 0;
+                        deviceValue = 0;
                     }
                 }
                 else if (eventName.Equals("colorName"))
                 {
                     propKey = "colorName";
-                    stringValue = true;
+                    valueIsString = true;
                 }
                 else if (eventName.Equals("water"))
                 {
@@ -790,68 +788,68 @@ namespace HSPI_Solnorex
                 else if (eventName.Equals("activityLevel"))
                 {
                     propKey = "ActivityLevel";
-                    intValue = double.Parse(solnorexValue, CultureInfo.InvariantCulture);
-                    stringValue = false;
+                    deviceValue = double.Parse(solnorexValue, CultureInfo.InvariantCulture);
+                    valueIsString = false;
                 }
                 else if (eventName.Equals("button"))
                 {
                     propKey = "PushableButton";
                     // Button events may carry either a number or the word "pushed"; the word maps
                     // to 100 here, but the later "pushed" check raises it to 255.
-                    if (!double.TryParse(solnorexValue, out intValue))
+                    if (!double.TryParse(solnorexValue, out deviceValue))
                     {
                         if (solnorexValue == "pushed")
-                            intValue = 100;
+                            deviceValue = 100;
                     }
-                    stringValue = false;
+                    valueIsString = false;
                 }
                 else if (eventName.Equals("tiltAngle"))
                 {
                     propKey = "TiltAngle";
-                    intValue = double.Parse(solnorexValue, CultureInfo.InvariantCulture);
-                    stringValue = false;
+                    deviceValue = double.Parse(solnorexValue, CultureInfo.InvariantCulture);
+                    valueIsString = false;
                 }
                 else if (eventName.Equals("pressure"))
                 {
                     propKey = "AtmosphericPressure";
-                    intValue = double.Parse(solnorexValue, CultureInfo.InvariantCulture);
-                    stringValue = false;
+                    deviceValue = double.Parse(solnorexValue, CultureInfo.InvariantCulture);
+                    valueIsString = false;
                 }
                 else if (eventName.Equals("weather"))
                 {
                     propKey = "WeatherConditions";
-                    intValue = 0;
-                    stringValue = true;
+                    deviceValue = 0;
+                    valueIsString = true;
                 }
                 else if (eventName.Equals("windSpeed"))
                 {
                     propKey = "WindSpeed";
-                    intValue = double.Parse(solnorexValue, CultureInfo.InvariantCulture);
-                    stringValue = false;
+                    deviceValue = double.Parse(solnorexValue, CultureInfo.InvariantCulture);
+                    valueIsString = false;
                 }
                 else if (eventName.Equals("windDirection"))
                 {
                     propKey = "WindDirection";
-                    intValue = double.Parse(solnorexValue, CultureInfo.InvariantCulture);
-                    stringValue = false;
+                    deviceValue = double.Parse(solnorexValue, CultureInfo.InvariantCulture);
+                    valueIsString = false;
                 }
                 else if (eventName.Equals("heatingSetpoint"))
                 {
                     propKey = "HeatingSetpoint";
-                    intValue = double.Parse(solnorexValue, CultureInfo.InvariantCulture);
-                    stringValue = false;
+                    deviceValue = double.Parse(solnorexValue, CultureInfo.InvariantCulture);
+                    valueIsString = false;
                 }
                 else if (eventName.Equals("coolingSetpoint"))
                 {
                     propKey = "CoolingSetpoint";
-                    intValue = double.Parse(solnorexValue, CultureInfo.InvariantCulture);
-                    stringValue = false;
+                    deviceValue = double.Parse(solnorexValue, CultureInfo.InvariantCulture);
+                    valueIsString = false;
                 }
                 else if (eventName.Equals("thermostatSetpoint"))
                 {
                     propKey = "ThermostatSetpoint";
-                    intValue = double.Parse(solnorexValue, CultureInfo.InvariantCulture);
-                    stringValue = false;
+                    deviceValue = double.Parse(solnorexValue, CultureInfo.InvariantCulture);
+                    valueIsString = false;
                 }
 
                 // Events without a value stop here, after the name mapping, so nothing is written
@@ -864,193 +862,193 @@ namespace HSPI_Solnorex
                 {
                     if (eventName.Equals("level"))
                     {
-                        intValue = 100;
+                        deviceValue = 100;
                     }
                     else if (propKey == "IrrigationSchedule")
                     {
-                        intValue = -1;
+                        deviceValue = -1;
                     }
                     else
                     {
-                        intValue = 255;
+                        deviceValue = 255;
                     }
                 }
                 if (solnorexValue.Equals("off"))
                 {
-                    intValue = 0;
+                    deviceValue = 0;
                 }
                 if (solnorexValue.Equals("auto"))
                 {
-                    intValue = 0;
+                    deviceValue = 0;
                 }
                 if (solnorexValue.Equals("canceled"))
                 {
-                    intValue = 100;
+                    deviceValue = 100;
                 }
                 if (solnorexValue.Equals("delayed"))
                 {
-                    intValue = 200;
+                    deviceValue = 200;
                 }
 
                 // Negative values mark irrigation schedule states rather than measurements: -1 for
                 // on, -2 for even days and -3 for odd days.
                 if (solnorexValue.Equals("evenDays"))
                 {
-                    intValue = -2;
+                    deviceValue = -2;
                 }
                 if (solnorexValue.Equals("oddDays"))
                 {
-                    intValue = -3;
+                    deviceValue = -3;
                 }
 
                 if (solnorexValue.Equals("disarmed"))
                 {
-                    intValue = 1;
+                    deviceValue = 1;
                 }
                 if (solnorexValue.Equals("armed night"))
                 {
-                    intValue = 2;
+                    deviceValue = 2;
                 }
                 if (solnorexValue.Equals("armed home"))
                 {
-                    intValue = 3;
+                    deviceValue = 3;
                 }
                 if (solnorexValue.Equals("armed away"))
                 {
-                    intValue = 4;
+                    deviceValue = 4;
                 }
 
                 if (solnorexValue.Equals("active"))
                 {
-                    intValue = 255;
+                    deviceValue = 255;
                 }
                 if (solnorexValue.Equals("inactive"))
                 {
-                    intValue = 0;
+                    deviceValue = 0;
                 }
                 if (solnorexValue.Equals("detected"))
                 {
-                    intValue = 255;
+                    deviceValue = 255;
                 }
                 if (solnorexValue.Equals("clear"))
                 {
-                    intValue = 0;
+                    deviceValue = 0;
                 }
 
                 if (solnorexValue.Equals("pushed"))
                 {
-                    intValue = 255;
+                    deviceValue = 255;
                 }
                 if (solnorexValue.Equals("released"))
                 {
-                    intValue = 0;
+                    deviceValue = 0;
                 }
                 if (solnorexValue.Equals("held"))
                 {
-                    intValue = 100;
+                    deviceValue = 100;
                 }
 
                 if (solnorexValue.Equals("open"))
                 {
-                    intValue = 255;
+                    deviceValue = 255;
                 }
                 if (solnorexValue.Equals("closed"))
                 {
-                    intValue = 0;
+                    deviceValue = 0;
                 }
                 if (solnorexValue.Equals("wet"))
                 {
-                    intValue = 255;
+                    deviceValue = 255;
                 }
                 if (solnorexValue.Equals("dry"))
                 {
-                    intValue = 0;
+                    deviceValue = 0;
                 }
                 if (solnorexValue.Equals("present"))
                 {
-                    intValue = 255;
+                    deviceValue = 255;
                 }
                 if (solnorexValue.Equals("not present"))
                 {
-                    intValue = 0;
+                    deviceValue = 0;
                 }
                 // Fan speeds use 110 to 140 so they stay clear of the 0 and 255 values used for
                 // off and on.
                 if (solnorexValue.Equals("low"))
                 {
-                    intValue = 110;
+                    deviceValue = 110;
                 }
                 if (solnorexValue.Equals("medium"))
                 {
-                    intValue = 120;
+                    deviceValue = 120;
                 }
                 if (solnorexValue.Equals("medium-high"))
                 {
-                    intValue = 130;
+                    deviceValue = 130;
                 }
                 if (solnorexValue.Equals("high"))
                 {
-                    intValue = 140;
+                    deviceValue = 140;
                 }
                 // These last blocks map on the event name after the value words, so they win;
                 // thermostatMode "auto" ends as 1 even though the "auto" check above set 0.
                 if (eventName.Equals("sensorStatus"))
                 {
                     propKey = "VibrationSensor";
-                    if (solnorexValue.Equals("Stationary")) intValue = 0;
-                    else if (solnorexValue.Equals("Vibration")) intValue = 1;
-                    else if (solnorexValue.Equals("Tilt")) intValue = 2;
-                    else if (solnorexValue.Equals("Drop")) intValue = 3;
+                    if (solnorexValue.Equals("Stationary")) deviceValue = 0;
+                    else if (solnorexValue.Equals("Vibration")) deviceValue = 1;
+                    else if (solnorexValue.Equals("Tilt")) deviceValue = 2;
+                    else if (solnorexValue.Equals("Drop")) deviceValue = 3;
                 }
                 if (eventName.Equals("sensitivityLevel"))
                 {
                     propKey = "SensitivityLevel";
                     //value: Low, Medium, High, Start Calibration
-                    if (solnorexValue.Equals("Low")) intValue = 1;
-                    else if (solnorexValue.Equals("Medium")) intValue = 2;
-                    else if (solnorexValue.Equals("High")) intValue = 3;
-                    else intValue = 0;
+                    if (solnorexValue.Equals("Low")) deviceValue = 1;
+                    else if (solnorexValue.Equals("Medium")) deviceValue = 2;
+                    else if (solnorexValue.Equals("High")) deviceValue = 3;
+                    else deviceValue = 0;
                 }
                 if (eventName.Equals("thermostatFanMode"))
                 {
                     propKey = "ThermostatFanMode";
                     //value: on, circulate, auto
-                    if (solnorexValue.Equals("on")) intValue = 2;
-                    else if (solnorexValue.Equals("circulate")) intValue = 1;
-                    else if (solnorexValue.Equals("auto")) intValue = 0;
+                    if (solnorexValue.Equals("on")) deviceValue = 2;
+                    else if (solnorexValue.Equals("circulate")) deviceValue = 1;
+                    else if (solnorexValue.Equals("auto")) deviceValue = 0;
                 }
                 if (eventName.Equals("thermostatMode"))
                 {
                     propKey = "ThermostatMode";
                     //value: auto, cool, heat, emergency heat, off
-                    if (solnorexValue.Equals("auto")) intValue = 1;
-                    else if (solnorexValue.Equals("cool")) intValue = 2;
-                    else if (solnorexValue.Equals("heat")) intValue = 3;
-                    else if (solnorexValue.Equals("emergency heat")) intValue = 4;
-                    else if (solnorexValue.Equals("off")) intValue = 0;
+                    if (solnorexValue.Equals("auto")) deviceValue = 1;
+                    else if (solnorexValue.Equals("cool")) deviceValue = 2;
+                    else if (solnorexValue.Equals("heat")) deviceValue = 3;
+                    else if (solnorexValue.Equals("emergency heat")) deviceValue = 4;
+                    else if (solnorexValue.Equals("off")) deviceValue = 0;
                 }
                 if (eventName.Equals("thermostatOperatingState"))
                 {
                     propKey = "ThermostatOperatingState";
                     //value: vent economizer, pending cool, cooling, heating, pending heat, fan only, idle
-                    if (solnorexValue.Equals("vent economizer")) intValue = 1;
-                    else if (solnorexValue.Equals("pending cool")) intValue = 2;
-                    else if (solnorexValue.Equals("cooling")) intValue = 3;
-                    else if (solnorexValue.Equals("heating")) intValue = 4;
-                    else if (solnorexValue.Equals("pending heat")) intValue = 5;
-                    else if (solnorexValue.Equals("fan only")) intValue = 6;
-                    else if (solnorexValue.Equals("idle")) intValue = 0;
+                    if (solnorexValue.Equals("vent economizer")) deviceValue = 1;
+                    else if (solnorexValue.Equals("pending cool")) deviceValue = 2;
+                    else if (solnorexValue.Equals("cooling")) deviceValue = 3;
+                    else if (solnorexValue.Equals("heating")) deviceValue = 4;
+                    else if (solnorexValue.Equals("pending heat")) deviceValue = 5;
+                    else if (solnorexValue.Equals("fan only")) deviceValue = 6;
+                    else if (solnorexValue.Equals("idle")) deviceValue = 0;
                 }
 
                 // Device map keys take the form "<hub id>_<capability>", e.g. "12_Switch"; the
                 // keys built by CreateNewRootDevice and CreateNewChildDevice must follow the same
                 // pattern. A null device id gives "_Switch".
-                result = solnorexDeviceId + "_" + propKey;
+                deviceKey = solnorexDeviceId + "_" + propKey;
                 //we grab the ref value from the device map
-                if (solnorexDeviceMap.ContainsKey(result))
+                if (solnorexDeviceMap.ContainsKey(deviceKey))
                 {
-                    int ref_ = solnorexDeviceMap[result];
-                    if (stringValue)
+                    int ref_ = solnorexDeviceMap[deviceKey];
+                    if (valueIsString)
                     {
                         //we use the proper call to HS depending on the type of value
                         _hs.SetDeviceString(ref_, solnorexValue, true);
@@ -1058,7 +1056,7 @@ namespace HSPI_Solnorex
                     else
                     {
                         //we use the proper call to HS depending on the type of value
-                        _hs.SetDeviceValueByRef(ref_, intValue, true);
+                        _hs.SetDeviceValueByRef(ref_, deviceValue, true);
                     }
                 }
                 else
@@ -1082,12 +1080,9 @@ namespace HSPI_Solnorex
             }
         }
 
-        public int CreateNewRootDevice(string hId, string label, [Optional] bool mode, [Optional] bool hub)
+        public int CreateNewRootDevice(string solnorexId, string label, [Optional] bool mode, [Optional] bool hub)
         {
-            string solnorexId = hId;
-            string deviceLabel = label;
             string hstKey = "";
-            DeviceClass rootDevice = new DeviceClass();
 
             int rootDeviceReference = 0;
             // The key kind decides the namespace: "<id>_mode_<label>" for modes, "<id>_Watchdog",
@@ -1095,15 +1090,15 @@ namespace HSPI_Solnorex
             // the LOCATION handling matches.
             if (mode)
             {
-                hstKey = solnorexId + "_mode_" + deviceLabel;
+                hstKey = solnorexId + "_mode_" + label;
             }
             else if (label != null && label.Equals("Watchdog"))
             {
-                hstKey = solnorexId + "_" + deviceLabel;
+                hstKey = solnorexId + "_" + label;
             }
             else if (hub)
             {
-                hstKey = solnorexId + "_hub_" + deviceLabel;
+                hstKey = solnorexId + "_hub_" + label;
             }
             else
             {
@@ -1115,8 +1110,7 @@ namespace HSPI_Solnorex
             if (!solnorexDeviceMap.ContainsKey(hstKey))
             {
                 //Create root Device
-                rootDeviceReference = CreateRootDevice(deviceLabel, "Root Device", solnorexId, mode);
-                rootDevice = (DeviceClass)_hs.GetDeviceByRef(rootDeviceReference);
+                rootDeviceReference = CreateRootDevice(label, "Root Device", solnorexId, mode);
                 //push to device map
                 solnorexDeviceMap.Add(hstKey, rootDeviceReference);
             }
@@ -1128,8 +1122,7 @@ namespace HSPI_Solnorex
                 {
                     solnorexDeviceMap.Remove(hstKey);
                     //Create root Device
-                    rootDeviceReference = CreateRootDevice(deviceLabel, "Root Device", solnorexId, mode);
-                    rootDevice = (DeviceClass)_hs.GetDeviceByRef(rootDeviceReference);
+                    rootDeviceReference = CreateRootDevice(label, "Root Device", solnorexId, mode);
                     //push to device map
                     solnorexDeviceMap.Add(hstKey, rootDeviceReference);
                 }
@@ -1138,30 +1131,26 @@ namespace HSPI_Solnorex
             return rootDeviceReference;
         }
 
-        public int CreateNewChildDevice(int rootDeviceReference, string hId, string capability, [Optional] string type)
+        public int CreateNewChildDevice(int rootDeviceReference, string solnorexId, string capability, [Optional] string type)
         {
             int newRootDeviceReference = rootDeviceReference;
             int childDeviceReference = 0;
-            string solnorexId = hId;
-            string deviceCapability = capability;
-            string deviceType = type;
             string customType = null;
             //Some special handling for the FanControl is required...
-            if (deviceCapability == "FanControl")
+            if (capability == "FanControl")
             {
-                if (deviceType == "Lutron")
+                if (type == "Lutron")
                 {
                     customType = "LutronFanControl";
                 }
-                else if (deviceType == "GE")
+                else if (type == "GE")
                 {
                     customType = "GEFanControl";
                 }
             }
 
-            DeviceClass rootDevice = new DeviceClass();
-            DeviceClass childDevice = new DeviceClass();
-            rootDevice = (DeviceClass)_hs.GetDeviceByRef(newRootDeviceReference);
+            DeviceClass rootDevice = (DeviceClass)_hs.GetDeviceByRef(newRootDeviceReference);
+            DeviceClass childDevice;
             // Child keys use the capability name, not the custom type, so a GE fan is still found
             // under "<id>_FanControl".
             string hstChildKey = solnorexId + "_" + capability;
@@ -1171,11 +1160,11 @@ namespace HSPI_Solnorex
                 //create child device
                 if (customType == null)
                 {
-                    childDeviceReference = CreateChildDevice(deviceCapability, deviceCapability, solnorexId);
+                    childDeviceReference = CreateChildDevice(capability, capability, solnorexId);
                 }
                 else
                 {
-                    childDeviceReference = CreateChildDevice(deviceCapability, customType, solnorexId);
+                    childDeviceReference = CreateChildDevice(capability, customType, solnorexId);
                 }
 
                 // A reference of 0 or less means creation failed, and nothing is linked or mapped.
@@ -1208,11 +1197,11 @@ namespace HSPI_Solnorex
                     //create child device
                     if (customType == null)
                     {
-                        childDeviceReference = CreateChildDevice(deviceCapability, deviceCapability, solnorexId);
+                        childDeviceReference = CreateChildDevice(capability, capability, solnorexId);
                     }
                     else
                     {
-                        childDeviceReference = CreateChildDevice(deviceCapability, customType, solnorexId);
+                        childDeviceReference = CreateChildDevice(capability, customType, solnorexId);
                     }
 
                     if (childDeviceReference > 0)

@@ -42,7 +42,6 @@ namespace HSPI_Solnorex
                     }
                     Console.WriteLine("SetIOMulti triggered, checking CAPI '" + cc.Label + "' on device " + cc.Ref.ToString() + " controlValue " + cc.ControlValue.ToString() + " " + currentHSDeviceValue);
                     _utils.Log("SetIOMulti triggered, checking CAPI '" + cc.Label + "' on device " + cc.Ref.ToString() + " controlValue " + cc.ControlValue.ToString() + " " + currentHSDeviceValue, LogType.Debug);
-                    var dv = (Scheduler.Classes.DeviceClass)_hs.GetDeviceByRef(cc.Ref);
                     // This is a reverse lookup by Ref, so it scans the whole map. If several keys
                     // point at the same Ref, the first one found wins.
                     var valueKey = solnorexDeviceMap.FirstOrDefault(x => x.Value == cc.Ref).Key;
@@ -56,7 +55,6 @@ namespace HSPI_Solnorex
                     var hubDevId = valueKey.Split('_')[0];
                     var devType = valueKey.Split('_')[1];
                     var req = "";
-                    var lowerCaseDevType1 = devType.Substring(0, 1).ToLower() + devType.Substring(1);
                     bool refreshOnComplete = false;
                     //Handle the exception devices where hardware label does not match capi label
                     if (devType.Equals("speachVolume"))
@@ -267,19 +265,19 @@ namespace HSPI_Solnorex
                         {
                             restorevolume = _hs.DeviceValue(volDeviceID);
                         }
-                        string volkey2 = hubDevId + "_speachVolume";
-                        int volDeviceID2 = -1;
-                        int restorevolume2 = 50;
-                        if (!solnorexDeviceMap.TryGetValue(volkey2, out volDeviceID2)) volDeviceID2 = -1;
-                        if (volDeviceID2 != -1)
+                        string speechVolumeKey = hubDevId + "_speachVolume";
+                        int speechVolumeDeviceID = -1;
+                        int speechVolume = 50;
+                        if (!solnorexDeviceMap.TryGetValue(speechVolumeKey, out speechVolumeDeviceID)) speechVolumeDeviceID = -1;
+                        if (speechVolumeDeviceID != -1)
                         {
-                            restorevolume2 = _hs.DeviceValue(volDeviceID2);
+                            speechVolume = _hs.DeviceValue(speechVolumeDeviceID);
                         }
                         // The hub expects the arguments in the order speak volume, text, restore
                         // volume. The speech-volume device supplies the first value and the
                         // ordinary volume device supplies the restore value. Either falls back to
                         // 50 when its companion device is missing.
-                        req = "/apps/api/" + _makerId + "/devices/" + hubDevId + "/setVolumeSpeakAndRestore/" + restorevolume2 + "," + Uri.EscapeDataString(currentHSDeviceValue) + "," + restorevolume + "?" + _makerToken;
+                        req = "/apps/api/" + _makerId + "/devices/" + hubDevId + "/setVolumeSpeakAndRestore/" + speechVolume + "," + Uri.EscapeDataString(currentHSDeviceValue) + "," + restorevolume + "?" + _makerToken;
                     }
                     else if (devType.Equals("playAnnouncement"))
                     {
@@ -299,15 +297,15 @@ namespace HSPI_Solnorex
                             {
                                 restorevolume = _hs.DeviceValue(volDeviceID);
                             }
-                            string volkey2 = hubDevId + "_speachVolume";
-                            int volDeviceID2 = -1;
-                            int restorevolume2 = 50;
-                            if (!solnorexDeviceMap.TryGetValue(volkey2, out volDeviceID2)) volDeviceID2 = -1;
-                            if (volDeviceID2 != -1)
+                            string speechVolumeKey = hubDevId + "_speachVolume";
+                            int speechVolumeDeviceID = -1;
+                            int speechVolume = 50;
+                            if (!solnorexDeviceMap.TryGetValue(speechVolumeKey, out speechVolumeDeviceID)) speechVolumeDeviceID = -1;
+                            if (speechVolumeDeviceID != -1)
                             {
-                                restorevolume2 = _hs.DeviceValue(volDeviceID2);
+                                speechVolume = _hs.DeviceValue(speechVolumeDeviceID);
                             }
-                            req = "/apps/api/" + _makerId + "/devices/" + hubDevId + "/" + playList[(int)cc.ControlValue] + "/" + restorevolume2.ToString() + "," + restorevolume.ToString() + "?" + _makerToken;
+                            req = "/apps/api/" + _makerId + "/devices/" + hubDevId + "/" + playList[(int)cc.ControlValue] + "/" + speechVolume.ToString() + "," + restorevolume.ToString() + "?" + _makerToken;
                         }
                     }
                     else if (devType.Equals("mute"))
@@ -494,8 +492,8 @@ namespace HSPI_Solnorex
                         var returned = hcon.SetDeviceStateAsync(_ip,req).GetAwaiter().GetResult();
                         // A reply beginning with [{"active": is the hub's mode list, which a mode
                         // change returns. Each mode then spans three colon-separated segments: the
-                        // first carries true or false, and the next two supply the name and id
-                        // used to build the "<name>_mode_<id>" key. Only mode devices already in
+                        // first carries true or false, and the next two supply the id and name
+                        // used to build the "<id>_mode_<name>" key. Only mode devices already in
                         // solnorexDeviceMap are written, and only when their value differs.
                         if (returned != null && returned.Length > 10 && returned.Substring(0, 11) == "[{\"active\":")
                         {
@@ -508,9 +506,9 @@ namespace HSPI_Solnorex
                                 int hsValue;
                                 // An active mode is mirrored as 255 and an inactive one as 0.
                                 if (postcallParse[i].Contains("true")) hsValue = 255; else hsValue = 0;
-                                string[] devId = postcallParse[i + 2].Split('\"');
-                                string[] modeTxt = postcallParse[i + 1].Split(',');
-                                string modeKey = modeTxt[0] + "_mode_" + devId[1];
+                                string[] nameParts = postcallParse[i + 2].Split('\"');
+                                string[] idParts = postcallParse[i + 1].Split(',');
+                                string modeKey = idParts[0] + "_mode_" + nameParts[1];
                                 if (solnorexDeviceMap.ContainsKey(modeKey))
                                 {
                                     int hsDev = solnorexDeviceMap[modeKey];
@@ -549,9 +547,8 @@ namespace HSPI_Solnorex
             var dR = 0.0;
             var dG = 0.0;
             var dB = 0.0;
-            var dRedMax = 0.0;
-            double dGreenMax;
-            double dBlueMax;
+            var dMax = 0.0;
+            double dMin;
 
             lRGB = sRGB.Length;
             // Only the last six characters are read, so a leading "#" is ignored. Input shorter
@@ -576,24 +573,24 @@ namespace HSPI_Solnorex
             dB = Convert.ToDouble(iB) * factRGB;
 
             if (dR >= dG)
-                dRedMax = dR;
+                dMax = dR;
             else
-                dRedMax = dG;
+                dMax = dG;
 
-            if (dB > dRedMax)
-                dRedMax = dB;
+            if (dB > dMax)
+                dMax = dB;
             if (dR <= dG)
-                dGreenMax = dR;
+                dMin = dR;
             else
-                dGreenMax = dG;
-            if (dB < dGreenMax)
-                dGreenMax = dB;
+                dMin = dG;
+            if (dB < dMin)
+                dMin = dB;
 
-            var dDelta = dRedMax - dGreenMax;
+            var dDelta = dMax - dMin;
 
             double dHue = 0;
 
-            double dBrightness = dRedMax;
+            double dBrightness = dMax;
             double dSaturation;
 
             // Black has no saturation, and this check avoids dividing by zero.
@@ -607,7 +604,7 @@ namespace HSPI_Solnorex
             // Grey, where all channels are equal, keeps a hue of 0.
             if (dDelta != 0)
             {
-                if (dR == dRedMax)
+                if (dR == dMax)
                 {
                     dHue = (dG - dB) / dDelta;
                     // Adding 6 wraps a negative red-sector hue into the range 0–6 before it is
@@ -615,7 +612,7 @@ namespace HSPI_Solnorex
                     if (dG < dB)
                         dHue = dHue + 6;
                 }
-                else if (dG == dRedMax)
+                else if (dG == dMax)
                     dHue = (dB - dR) / dDelta + 2;
                 else
                     dHue = (dR - dG) / dDelta + 4;
@@ -668,14 +665,14 @@ namespace HSPI_Solnorex
         public string TriggerName(int triggerNumber)  
         {  
             if (!IsValidTrigger(triggerNumber)) return string.Empty;
-            return Utils.PluginName + " : " + (string) _triggers.Keys(triggerNumber - 1);
+            return Utils.PluginName + " : " + _triggers.Keys(triggerNumber - 1);
         }
         
         public string SubTriggerName(int triggerNumber, int subtriggerNumber)  
         {
             if (!IsValidSubTrigger(triggerNumber, subtriggerNumber)) return string.Empty;
             var trigger = (HsTrigger) _triggers.GetItem(triggerNumber);
-            return Utils.PluginName + " : " + (string) trigger.Keys(subtriggerNumber - 1);
+            return Utils.PluginName + " : " + trigger.Keys(subtriggerNumber - 1);
         }
         
          
@@ -806,10 +803,9 @@ namespace HSPI_Solnorex
             {  
                 myTrig = new HsTrigger();  
             }  
-            var info = postData;  
             try  
             {  
-                foreach (string key in info)  
+                foreach (string key in postData)  
                 {  
                     if (string.IsNullOrEmpty(key))  
                         continue;  
@@ -817,7 +813,7 @@ namespace HSPI_Solnorex
                     {
                         // Matching form fields are stored with the posted value first and the
                         // field name as the key.
-                        myTrig.Add(info[key], key);  
+                        myTrig.Add(postData[key], key);  
                     }
                 }  
                 if (!_utils.SerializeObject(myTrig, ref ret.DataOut))  
@@ -910,9 +906,9 @@ namespace HSPI_Solnorex
         /// </summary>
         public bool HandleAction(IPlugInAPI.strTrigActInfo actInfo)
         {  
-            var reg1 = "";  
-            var reg2 = "";
-            string value_key = actInfo.UID.ToString();  
+            var houseCode = "";  
+            var unitCode = "";
+            string uid = actInfo.UID.ToString();  
             try  
             {  
                 HsAction myAction = null;  
@@ -929,17 +925,17 @@ namespace HSPI_Solnorex
                 if (myAction == null) return false;
                 foreach (string key in myAction.GetAllKeys())
                 {
-                    if (key.Contains("HouseCodes_" + value_key))
+                    if (key.Contains("HouseCodes_" + uid))
                     {
-                        reg1 = (string)myAction[key];
+                        houseCode = (string)myAction[key];
                     }
-                    else if (key.Contains("DeviceCodes_" + value_key))
+                    else if (key.Contains("DeviceCodes_" + uid))
                     {
-                        reg2 = (string)myAction[key];
+                        unitCode = (string)myAction[key];
                     }
                 }  
-                Console.WriteLine("HandleAction, Command received with data: " + reg1 + ", " + reg2);  
-                _utils.SendCommand(reg1, reg2);  
+                Console.WriteLine("HandleAction, Command received with data: " + houseCode + ", " + unitCode);  
+                _utils.SendCommand(houseCode, unitCode);  
             }  
             catch (Exception ex)  
             {  

@@ -2,7 +2,6 @@ using static HSPI_Solnorex.Solnorex.Models.DeviceModel;
 using Newtonsoft.Json;
 using System;
 using System.Globalization;
-using LogType = HSPI_Solnorex.LogType;
 
 namespace HSPI_Solnorex
 {
@@ -19,10 +18,10 @@ namespace HSPI_Solnorex
         {
             try
             {
-                SolnorexDevice[] darray;
+                SolnorexDevice[] solnorexDevices;
                 if (simulate)
                 {
-                    darray = JsonConvert.DeserializeObject<SolnorexDevice[]>(_simulatedJSON);
+                    solnorexDevices = JsonConvert.DeserializeObject<SolnorexDevice[]>(_simulatedJSON);
                 }
                 else
                 {
@@ -30,14 +29,14 @@ namespace HSPI_Solnorex
                     // GetAwaiter().GetResult() blocks until the request finishes. It rethrows the
                     // task's own exception rather than wrapping it in an AggregateException, so
                     // the catch below logs the underlying error.
-                    darray = solnorexStateSyncGetter.GetDevicesAsync(_ip, _path).GetAwaiter().GetResult();
+                    solnorexDevices = solnorexStateSyncGetter.GetDevicesAsync(_ip, _path).GetAwaiter().GetResult();
                 }
 
 
                 // A null array, whether from deserializing empty or "null" JSON or from the
                 // connector, makes this foreach throw. The catch below then logs it. An empty
                 // array updates nothing.
-                foreach (SolnorexDevice solnorexDevice in darray)
+                foreach (SolnorexDevice solnorexDevice in solnorexDevices)
                 {
                     // value and state are declared once per hub device, not once per attribute, so
                     // they carry over from one attribute block to the next. A block whose string
@@ -71,10 +70,10 @@ namespace HSPI_Solnorex
 
                             if (solnorexDeviceMap.ContainsKey(hsDeviceExtendedID))
                             {
-                                int hdi = solnorexDeviceMap[hsDeviceExtendedID];
+                                int deviceRef = solnorexDeviceMap[hsDeviceExtendedID];
                                 // The battery number is passed through unchanged; no scaling is
                                 // applied here.
-                                _hs.SetDeviceValueByRef(hdi, value, true);
+                                _hs.SetDeviceValueByRef(deviceRef, value, true);
                             }
                         }
 
@@ -86,13 +85,13 @@ namespace HSPI_Solnorex
 
                             if(solnorexDeviceMap.ContainsKey(hsDeviceExtendedID))
                             {
-                                int hdi = solnorexDeviceMap[hsDeviceExtendedID];
+                                int deviceRef = solnorexDeviceMap[hsDeviceExtendedID];
                                 // The two-state sensors map their states to 0 and 255. All string
                                 // comparisons are exact and case-sensitive, so "Wet" matches
                                 // neither case.
                                 if (state == "dry") { value = 0; }
                                 if (state == "wet") { value = 255; }
-                                _hs.SetDeviceValueByRef(hdi, value, true);
+                                _hs.SetDeviceValueByRef(deviceRef, value, true);
                             }
                         }
 
@@ -104,10 +103,10 @@ namespace HSPI_Solnorex
 
                             if (solnorexDeviceMap.ContainsKey(hsDeviceExtendedID))
                             {
-                                int hdi = solnorexDeviceMap[hsDeviceExtendedID];
+                                int deviceRef = solnorexDeviceMap[hsDeviceExtendedID];
                                 if (state == "inactive") { value = 0; }
                                 if (state == "active") { value = 255; }
-                                _hs.SetDeviceValueByRef(hdi, value, true);
+                                _hs.SetDeviceValueByRef(deviceRef, value, true);
                             }
                         }
 
@@ -119,12 +118,12 @@ namespace HSPI_Solnorex
 
                             if (solnorexDeviceMap.ContainsKey(hsDeviceExtendedID))
                             {
-                                int hdi = solnorexDeviceMap[hsDeviceExtendedID];
+                                int deviceRef = solnorexDeviceMap[hsDeviceExtendedID];
                                 // Only the exact strings "not present" and "present" are
                                 // recognised, including the space.
                                 if (state == "not present") { value = 0; }
                                 if (state == "present") { value = 255; }
-                                _hs.SetDeviceValueByRef(hdi, value, true);
+                                _hs.SetDeviceValueByRef(deviceRef, value, true);
                             }
                         }
 
@@ -136,10 +135,10 @@ namespace HSPI_Solnorex
 
                             if (solnorexDeviceMap.ContainsKey(hsDeviceExtendedID))
                             {
-                                int hdi = solnorexDeviceMap[hsDeviceExtendedID];
+                                int deviceRef = solnorexDeviceMap[hsDeviceExtendedID];
                                 if (state == "clear") { value = 0; }
                                 if (state == "detected") { value = 255; }
-                                _hs.SetDeviceValueByRef(hdi, value, true);
+                                _hs.SetDeviceValueByRef(deviceRef, value, true);
                             }
                         }
 
@@ -151,8 +150,8 @@ namespace HSPI_Solnorex
 
                             if (solnorexDeviceMap.ContainsKey(hsDeviceExtendedID))
                             {
-                                int hdi = solnorexDeviceMap[hsDeviceExtendedID];
-                                _hs.SetDeviceValueByRef(hdi, value, true);
+                                int deviceRef = solnorexDeviceMap[hsDeviceExtendedID];
+                                _hs.SetDeviceValueByRef(deviceRef, value, true);
                             }
                         }
                         if (solnorexDevice.attributes.@switch != null)
@@ -163,10 +162,10 @@ namespace HSPI_Solnorex
 
                             if (solnorexDeviceMap.ContainsKey(hsDeviceExtendedID))
                             {
-                                int hdi = solnorexDeviceMap[hsDeviceExtendedID];
+                                int deviceRef = solnorexDeviceMap[hsDeviceExtendedID];
                                 if (state == "off") { value = 0; }
                                 if (state == "on") { value = 255; }
-                                _hs.SetDeviceValueByRef(hdi, value, true);
+                                _hs.SetDeviceValueByRef(deviceRef, value, true);
                             }
                         }
 
@@ -178,7 +177,7 @@ namespace HSPI_Solnorex
 
                             if (solnorexDeviceMap.ContainsKey(hsDeviceExtendedID))
                             {
-                                int hdi = solnorexDeviceMap[hsDeviceExtendedID];
+                                int deviceRef = solnorexDeviceMap[hsDeviceExtendedID];
 
                                 // Power source uses four steps. unknown gives 0, battery gives
                                 // 100, dc gives 200 and mains gives 255. The HomeSeer device's
@@ -188,7 +187,7 @@ namespace HSPI_Solnorex
                                 if (state == "dc") value = 200;
                                 if (state == "mains") value = 255;
 
-                                _hs.SetDeviceValueByRef(hdi, value, true);
+                                _hs.SetDeviceValueByRef(deviceRef, value, true);
                             }
                         }
 
@@ -200,7 +199,7 @@ namespace HSPI_Solnorex
 
                             if (solnorexDeviceMap.ContainsKey(hsDeviceExtendedID))
                             {
-                                int hdi = solnorexDeviceMap[hsDeviceExtendedID];
+                                int deviceRef = solnorexDeviceMap[hsDeviceExtendedID];
 
                                 // Carbon monoxide uses three steps. clear gives 0, tested gives
                                 // 100 and detected gives 255. The smoke detector block below uses
@@ -209,7 +208,7 @@ namespace HSPI_Solnorex
                                 if (state == "tested") value = 100;
                                 if (state == "detected") value = 255;
 
-                                _hs.SetDeviceValueByRef(hdi, value, true);
+                                _hs.SetDeviceValueByRef(deviceRef, value, true);
                             }
                         }
 
@@ -221,13 +220,13 @@ namespace HSPI_Solnorex
 
                             if (solnorexDeviceMap.ContainsKey(hsDeviceExtendedID))
                             {
-                                int hdi = solnorexDeviceMap[hsDeviceExtendedID];
+                                int deviceRef = solnorexDeviceMap[hsDeviceExtendedID];
 
                                 if (state == "clear") { value = 0; }
                                 if (state == "tested") value = 100;
                                 if (state == "detected") value = 255;
 
-                                _hs.SetDeviceValueByRef(hdi, value, true);
+                                _hs.SetDeviceValueByRef(deviceRef, value, true);
                             }
                         }
 
@@ -240,9 +239,9 @@ namespace HSPI_Solnorex
 
                             if (solnorexDeviceMap.ContainsKey(hsDeviceExtendedID))
                             {
-                                int hdi = solnorexDeviceMap[hsDeviceExtendedID];
+                                int deviceRef = solnorexDeviceMap[hsDeviceExtendedID];
 
-                                _hs.SetDeviceValueByRef(hdi, value, true);
+                                _hs.SetDeviceValueByRef(deviceRef, value, true);
                             }
                         }
 
@@ -254,12 +253,12 @@ namespace HSPI_Solnorex
 
                             if (solnorexDeviceMap.ContainsKey(hsDeviceExtendedID))
                             {
-                                int hdi = solnorexDeviceMap[hsDeviceExtendedID];
+                                int deviceRef = solnorexDeviceMap[hsDeviceExtendedID];
 
                                 if (state == "closed") { value = 0; }
                                 if (state == "open") value = 255;
 
-                                _hs.SetDeviceValueByRef(hdi, value, true);
+                                _hs.SetDeviceValueByRef(deviceRef, value, true);
                             }
                         }
 
@@ -271,9 +270,9 @@ namespace HSPI_Solnorex
 
                             if (solnorexDeviceMap.ContainsKey(hsDeviceExtendedID))
                             {
-                                int hdi = solnorexDeviceMap[hsDeviceExtendedID];
+                                int deviceRef = solnorexDeviceMap[hsDeviceExtendedID];
 
-                                _hs.SetDeviceValueByRef(hdi, value, true);
+                                _hs.SetDeviceValueByRef(deviceRef, value, true);
                             }
                         }
 
@@ -285,9 +284,9 @@ namespace HSPI_Solnorex
 
                             if (solnorexDeviceMap.ContainsKey(hsDeviceExtendedID))
                             {
-                                int hdi = solnorexDeviceMap[hsDeviceExtendedID];
+                                int deviceRef = solnorexDeviceMap[hsDeviceExtendedID];
 
-                                _hs.SetDeviceValueByRef(hdi, value, true);
+                                _hs.SetDeviceValueByRef(deviceRef, value, true);
                             }
                         }
 
@@ -299,7 +298,7 @@ namespace HSPI_Solnorex
 
                             if (solnorexDeviceMap.ContainsKey(hsDeviceExtendedID))
                             {
-                                int hdi = solnorexDeviceMap[hsDeviceExtendedID];
+                                int deviceRef = solnorexDeviceMap[hsDeviceExtendedID];
 
                                 // Alarm uses four steps. off gives 0, strobe gives 100, siren
                                 // gives 200 and both gives 255.
@@ -308,7 +307,7 @@ namespace HSPI_Solnorex
                                 if (state == "siren") value = 200;
                                 if (state == "both") value = 255;
 
-                                _hs.SetDeviceValueByRef(hdi, value, true);
+                                _hs.SetDeviceValueByRef(deviceRef, value, true);
                             }
                         }
                         if (solnorexDevice.attributes.contact != null)
@@ -319,12 +318,12 @@ namespace HSPI_Solnorex
 
                             if (solnorexDeviceMap.ContainsKey(hsDeviceExtendedID))
                             {
-                                int hdi = solnorexDeviceMap[hsDeviceExtendedID];
+                                int deviceRef = solnorexDeviceMap[hsDeviceExtendedID];
 
                                 if (state == "closed") { value = 0; }
                                 if (state == "open") value = 255;
 
-                                _hs.SetDeviceValueByRef(hdi, value, true);
+                                _hs.SetDeviceValueByRef(deviceRef, value, true);
                             }
                         }
                         if (solnorexDevice.attributes.acceleration != null)
@@ -335,13 +334,13 @@ namespace HSPI_Solnorex
 
                             if (solnorexDeviceMap.ContainsKey(hsDeviceExtendedID))
                             {
-                                int hdi = solnorexDeviceMap[hsDeviceExtendedID];
+                                int deviceRef = solnorexDeviceMap[hsDeviceExtendedID];
 
                                 // Unlike motion, acceleration treats any value other than
                                 // "active", including unexpected text, as 0.
                                 if (state == "active") { value = 255; } else { value = 0; }
 
-                                _hs.SetDeviceValueByRef(hdi, value, true);
+                                _hs.SetDeviceValueByRef(deviceRef, value, true);
                             }
                         }
                         if (solnorexDevice.attributes.sensorStatus != null)
@@ -355,7 +354,7 @@ namespace HSPI_Solnorex
 
                             if (solnorexDeviceMap.ContainsKey(hsDeviceExtendedID))
                             {
-                                int hdi = solnorexDeviceMap[hsDeviceExtendedID];
+                                int deviceRef = solnorexDeviceMap[hsDeviceExtendedID];
 
                                 // Both capitalised and lower-case spellings are accepted for each
                                 // vibration state. For example, "Tilt" and "tilted" both give 2.
@@ -366,7 +365,7 @@ namespace HSPI_Solnorex
                                 else if (state == "Drop" || state == "dropped") { value = 3; }
                                 else { value = 4; }
 
-                                _hs.SetDeviceValueByRef(hdi, value, true);
+                                _hs.SetDeviceValueByRef(deviceRef, value, true);
                             }
                         }
                         if (solnorexDevice.attributes.activityLevel != null)
@@ -377,8 +376,8 @@ namespace HSPI_Solnorex
 
                             if (solnorexDeviceMap.ContainsKey(hsDeviceExtendedID))
                             {
-                                int hdi = solnorexDeviceMap[hsDeviceExtendedID];
-                                _hs.SetDeviceValueByRef(hdi, value, true);
+                                int deviceRef = solnorexDeviceMap[hsDeviceExtendedID];
+                                _hs.SetDeviceValueByRef(deviceRef, value, true);
                             }
                         }
                         if (solnorexDevice.attributes.tiltAngle != null)
@@ -389,8 +388,8 @@ namespace HSPI_Solnorex
 
                             if (solnorexDeviceMap.ContainsKey(hsDeviceExtendedID))
                             {
-                                int hdi = solnorexDeviceMap[hsDeviceExtendedID];
-                                _hs.SetDeviceValueByRef(hdi, value, true);
+                                int deviceRef = solnorexDeviceMap[hsDeviceExtendedID];
+                                _hs.SetDeviceValueByRef(deviceRef, value, true);
                             }
                         }
                         if (solnorexDevice.attributes.pressure != null)
@@ -401,8 +400,8 @@ namespace HSPI_Solnorex
 
                             if (solnorexDeviceMap.ContainsKey(hsDeviceExtendedID))
                             {
-                                int hdi = solnorexDeviceMap[hsDeviceExtendedID];
-                                _hs.SetDeviceValueByRef(hdi, value, true);
+                                int deviceRef = solnorexDeviceMap[hsDeviceExtendedID];
+                                _hs.SetDeviceValueByRef(deviceRef, value, true);
                             }
                         }
                         if (solnorexDevice.attributes.weather != null)
@@ -411,11 +410,11 @@ namespace HSPI_Solnorex
 
                             if (solnorexDeviceMap.ContainsKey(hsDeviceExtendedID))
                             {
-                                int hdi = solnorexDeviceMap[hsDeviceExtendedID];
+                                int deviceRef = solnorexDeviceMap[hsDeviceExtendedID];
                                 // Weather is stored as text with SetDeviceString. The device value
                                 // is left untouched, and value and state are not changed by this
                                 // block.
-                                _hs.SetDeviceString(hdi, solnorexDevice.attributes.weather, true);
+                                _hs.SetDeviceString(deviceRef, solnorexDevice.attributes.weather, true);
                             }
                         }
                         if (solnorexDevice.attributes.windDirection != null)
@@ -426,9 +425,9 @@ namespace HSPI_Solnorex
 
                             if (solnorexDeviceMap.ContainsKey(hsDeviceExtendedID))
                             {
-                                int hdi = solnorexDeviceMap[hsDeviceExtendedID];
+                                int deviceRef = solnorexDeviceMap[hsDeviceExtendedID];
 
-                                _hs.SetDeviceValueByRef(hdi, value, true);
+                                _hs.SetDeviceValueByRef(deviceRef, value, true);
                             }
                         }
                         if (solnorexDevice.attributes.windSpeed != null)
@@ -439,8 +438,8 @@ namespace HSPI_Solnorex
 
                             if (solnorexDeviceMap.ContainsKey(hsDeviceExtendedID))
                             {
-                                int hdi = solnorexDeviceMap[hsDeviceExtendedID];
-                                _hs.SetDeviceValueByRef(hdi, value, true);
+                                int deviceRef = solnorexDeviceMap[hsDeviceExtendedID];
+                                _hs.SetDeviceValueByRef(deviceRef, value, true);
                             }
                         }
                         if (solnorexDevice.attributes.sensitivityLevel != null)
@@ -451,7 +450,7 @@ namespace HSPI_Solnorex
 
                             if (solnorexDeviceMap.ContainsKey(hsDeviceExtendedID))
                             {
-                                int hdi = solnorexDeviceMap[hsDeviceExtendedID];
+                                int deviceRef = solnorexDeviceMap[hsDeviceExtendedID];
 
                                 // Sensitivity uses Low 1, Medium 2 and High 3. Anything else,
                                 // including lower-case text, gives 0.
@@ -460,7 +459,7 @@ namespace HSPI_Solnorex
                                 else if (state == "High") { value = 3; }
                                 else { value = 0; }
 
-                                _hs.SetDeviceValueByRef(hdi, value, true);
+                                _hs.SetDeviceValueByRef(deviceRef, value, true);
                             }
                         }
                         if (solnorexDevice.attributes.illuminance != null)
@@ -471,9 +470,9 @@ namespace HSPI_Solnorex
 
                             if (solnorexDeviceMap.ContainsKey(hsDeviceExtendedID))
                             {
-                                int hdi = solnorexDeviceMap[hsDeviceExtendedID];
+                                int deviceRef = solnorexDeviceMap[hsDeviceExtendedID];
 
-                                _hs.SetDeviceValueByRef(hdi, value, true);
+                                _hs.SetDeviceValueByRef(deviceRef, value, true);
                             }
                         }
                         if (solnorexDevice.attributes.coolingSetpoint != null)
@@ -484,9 +483,9 @@ namespace HSPI_Solnorex
 
                             if (solnorexDeviceMap.ContainsKey(hsDeviceExtendedID))
                             {
-                                int hdi = solnorexDeviceMap[hsDeviceExtendedID];
+                                int deviceRef = solnorexDeviceMap[hsDeviceExtendedID];
 
-                                _hs.SetDeviceValueByRef(hdi, value, true);
+                                _hs.SetDeviceValueByRef(deviceRef, value, true);
                             }
                         }
                         if (solnorexDevice.attributes.heatingSetpoint != null)
@@ -497,9 +496,9 @@ namespace HSPI_Solnorex
 
                             if (solnorexDeviceMap.ContainsKey(hsDeviceExtendedID))
                             {
-                                int hdi = solnorexDeviceMap[hsDeviceExtendedID];
+                                int deviceRef = solnorexDeviceMap[hsDeviceExtendedID];
 
-                                _hs.SetDeviceValueByRef(hdi, value, true);
+                                _hs.SetDeviceValueByRef(deviceRef, value, true);
                             }
                         }
                         if (solnorexDevice.attributes.humidity != null)
@@ -510,9 +509,9 @@ namespace HSPI_Solnorex
 
                             if (solnorexDeviceMap.ContainsKey(hsDeviceExtendedID))
                             {
-                                int hdi = solnorexDeviceMap[hsDeviceExtendedID];
+                                int deviceRef = solnorexDeviceMap[hsDeviceExtendedID];
 
-                                _hs.SetDeviceValueByRef(hdi, value, true);
+                                _hs.SetDeviceValueByRef(deviceRef, value, true);
                             }
                         }
                         if (solnorexDevice.attributes.thermostatFanMode != null)
@@ -523,7 +522,7 @@ namespace HSPI_Solnorex
 
                             if (solnorexDeviceMap.ContainsKey(hsDeviceExtendedID))
                             {
-                                int hdi = solnorexDeviceMap[hsDeviceExtendedID];
+                                int deviceRef = solnorexDeviceMap[hsDeviceExtendedID];
 
                                 // Fan mode uses on 2 and circulate 1. Every other mode, such as
                                 // auto, falls to 0.
@@ -531,7 +530,7 @@ namespace HSPI_Solnorex
                                 else if (state == "circulate") { value = 1; }
                                 else { value = 0; }
 
-                                _hs.SetDeviceValueByRef(hdi, value, true);
+                                _hs.SetDeviceValueByRef(deviceRef, value, true);
                             }
                         }
                         if (solnorexDevice.attributes.thermostatMode != null)
@@ -542,7 +541,7 @@ namespace HSPI_Solnorex
 
                             if (solnorexDeviceMap.ContainsKey(hsDeviceExtendedID))
                             {
-                                int hdi = solnorexDeviceMap[hsDeviceExtendedID];
+                                int deviceRef = solnorexDeviceMap[hsDeviceExtendedID];
 
                                 // Thermostat mode uses auto 1, cool 2, heat 3 and emergency heat
                                 // 4. Off and any other mode give 0.
@@ -552,7 +551,7 @@ namespace HSPI_Solnorex
                                 else if (state == "emergency heat") { value = 4; }
                                 else { value = 0; }
 
-                                _hs.SetDeviceValueByRef(hdi, value, true);
+                                _hs.SetDeviceValueByRef(deviceRef, value, true);
                             }
                         }
                         if (solnorexDevice.attributes.thermostatOperatingState != null)
@@ -563,7 +562,7 @@ namespace HSPI_Solnorex
 
                             if (solnorexDeviceMap.ContainsKey(hsDeviceExtendedID))
                             {
-                                int hdi = solnorexDeviceMap[hsDeviceExtendedID];
+                                int deviceRef = solnorexDeviceMap[hsDeviceExtendedID];
 
                                 // Operating state uses vent economizer 1, pending cool 2, cooling
                                 // 3, heating 4, pending heat 5 and fan only 6. Idle and anything
@@ -576,7 +575,7 @@ namespace HSPI_Solnorex
                                 else if (state == "fan only") { value = 6; }
                                 else { value = 0; }
 
-                                _hs.SetDeviceValueByRef(hdi, value, true);
+                                _hs.SetDeviceValueByRef(deviceRef, value, true);
                             }
                         }
                         if (solnorexDevice.attributes.thermostatSetpoint != null)
@@ -587,9 +586,9 @@ namespace HSPI_Solnorex
 
                             if (solnorexDeviceMap.ContainsKey(hsDeviceExtendedID))
                             {
-                                int hdi = solnorexDeviceMap[hsDeviceExtendedID];
+                                int deviceRef = solnorexDeviceMap[hsDeviceExtendedID];
 
-                                _hs.SetDeviceValueByRef(hdi, value, true);
+                                _hs.SetDeviceValueByRef(deviceRef, value, true);
                             }
                         }
                         if (solnorexDevice.attributes.colorName != null)
@@ -603,10 +602,10 @@ namespace HSPI_Solnorex
 
                             if (solnorexDeviceMap.ContainsKey(hsDeviceExtendedID))
                             {
-                                int hdi = solnorexDeviceMap[hsDeviceExtendedID];
+                                int deviceRef = solnorexDeviceMap[hsDeviceExtendedID];
                                 // Colour name, RGB and colour mode are written as text only. The
                                 // device value keeps whatever it held before.
-                                _hs.SetDeviceString(hdi, state, true);
+                                _hs.SetDeviceString(deviceRef, state, true);
                             }
                         }
                         if (solnorexDevice.attributes.colorTemperature != null)
@@ -617,8 +616,8 @@ namespace HSPI_Solnorex
 
                             if (solnorexDeviceMap.ContainsKey(hsDeviceExtendedID))
                             {
-                                int hdi = solnorexDeviceMap[hsDeviceExtendedID];
-                                _hs.SetDeviceValueByRef(hdi, value, true);
+                                int deviceRef = solnorexDeviceMap[hsDeviceExtendedID];
+                                _hs.SetDeviceValueByRef(deviceRef, value, true);
                             }
                         }
                         if (solnorexDevice.attributes.level != null)
@@ -630,8 +629,8 @@ namespace HSPI_Solnorex
 
                             if (solnorexDeviceMap.ContainsKey(hsDeviceExtendedID))
                             {
-                                int hdi = solnorexDeviceMap[hsDeviceExtendedID];
-                                _hs.SetDeviceValueByRef(hdi, value, true);
+                                int deviceRef = solnorexDeviceMap[hsDeviceExtendedID];
+                                _hs.SetDeviceValueByRef(deviceRef, value, true);
                             }
                         }
                         if (solnorexDevice.attributes.RGB != null)
@@ -644,8 +643,8 @@ namespace HSPI_Solnorex
 
                             if (solnorexDeviceMap.ContainsKey(hsDeviceExtendedID))
                             {
-                                int hdi = solnorexDeviceMap[hsDeviceExtendedID];
-                                _hs.SetDeviceString(hdi, state, true);
+                                int deviceRef = solnorexDeviceMap[hsDeviceExtendedID];
+                                _hs.SetDeviceString(deviceRef, state, true);
                             }
                         }
                         if (solnorexDevice.attributes.colorMode != null)
@@ -656,8 +655,8 @@ namespace HSPI_Solnorex
 
                             if (solnorexDeviceMap.ContainsKey(hsDeviceExtendedID))
                             {
-                                int hdi = solnorexDeviceMap[hsDeviceExtendedID];
-                                _hs.SetDeviceString(hdi, state, true);
+                                int deviceRef = solnorexDeviceMap[hsDeviceExtendedID];
+                                _hs.SetDeviceString(deviceRef, state, true);
                             }
                         }
                         if (solnorexDevice.attributes.hue != null)
@@ -670,8 +669,8 @@ namespace HSPI_Solnorex
 
                             if (solnorexDeviceMap.ContainsKey(hsDeviceExtendedID))
                             {
-                                int hdi = solnorexDeviceMap[hsDeviceExtendedID];
-                                _hs.SetDeviceValueByRef(hdi, value, true);
+                                int deviceRef = solnorexDeviceMap[hsDeviceExtendedID];
+                                _hs.SetDeviceValueByRef(deviceRef, value, true);
                             }
                         }
                         if (solnorexDevice.attributes.saturation != null)
@@ -682,8 +681,8 @@ namespace HSPI_Solnorex
 
                             if (solnorexDeviceMap.ContainsKey(hsDeviceExtendedID))
                             {
-                                int hdi = solnorexDeviceMap[hsDeviceExtendedID];
-                                _hs.SetDeviceValueByRef(hdi, value, true);
+                                int deviceRef = solnorexDeviceMap[hsDeviceExtendedID];
+                                _hs.SetDeviceValueByRef(deviceRef, value, true);
                             }
                         }
                     }
@@ -696,7 +695,7 @@ namespace HSPI_Solnorex
                 // the plugin log as an error. It is not rethrown, so the caller cannot tell that
                 // the sync failed.
                 Console.WriteLine("Exception: " + ex);
-                _utils.Log(("Exception: " + ex), LogType.Error);
+                _utils.Log("Exception: " + ex, LogType.Error);
             }
         }
        

@@ -40,7 +40,7 @@ namespace HSPI_Solnorex
         private Dictionary<int, WatchdogTimer> _watchdogCollection = new Dictionary<int, WatchdogTimer>();
         private List<CAPI.CAPIControl> _commandList = new List<CAPI.CAPIControl>();
         private bool _initComplete = false;
-        private Thread thread1;
+        private Thread _socketThread;
         private string _ip = "", _makerId = "", _path="", _makerToken="", _modes = "",_serialNumber="",_friendlyName="";
         private string[] playList = new string[] { "playCalendarNext", "playCalendarToday", "playCalendarTomorrow", "playFlashBrief", "playFunFact", "playGoodNews", "playJoke", "playSingASong", "playTellStory", "playTraffic", "playWeather" };
         private List<string> colorList = new List<string>() { "Absolute Zero", "Acajou", "Acid Green", "Aero", "Aero Blue", "African Violet", "Air Superiority", "Alabama Crimson", "Alice Blue", "Alizarin Crimson", "Alloy Orange", "Almond", "Aloeswood Brown", "Aloewood Color", "Aluminum", "Aluminum Foil", "Amaranth", "Amaranth Deep", "Amaranth Pink", "Amaranth Purple", "Amaranth Red", "Amazon", "Amber", "Amber (Kohaku-iro)", "Amber (SAE/ECE)", "American Blue", "American Bronze", "American Brown", "American Gold", "American Green", "American Orange", "American Pink", "American Purple", "American Red", "American Rose", "American Silver", "American Violet", "American Yellow", "Amethyst", "Amur Cork", "Anti-Flash White", "Antique Brass", "Antique Bronze", "Antique Fuchsia", "Antique Ruby", "Antique White", "Apple", "Apple Green", "Apricot", "Aqua", "Aqua Blue", "Aquamarine", "Arctic Lime", "Argent", "Army Green", "Artichoke", "Arylide Yellow", "Asparagus", "Ateneo Blue", "Atomic Tangerine", "Auburn", "Aureolin", "Avocado", "Awesome", "Axolotl", "Azure", "Azure Mist", "Azureish White", "B'dazzled Blue", "Baby Blue", "Baby Pink", "Baby Powder", "Baiko Brown", "Baker-Miller Pink", "Ball Blue", "Banana Mania", "Banana Yellow", "Bangladesh Green", "Barbie Pink", "Barn Red", "Battery Charged", "Battleship Grey", "Bayside", "Beige", "Bisque", "Blanched Almond", "Blue", "Blue Violet", "Brown", "Burly Wood", "Cadet Blue", "Chartreuse", "Chocolate", "Cool White", "Coral", "Corn Flower", "Corn Silk", "Crimson", "Cyan", "Dark Blue", "Dark Cyan", "Dark Golden", "Dark Gray", "Dark Green", "Dark Khaki", "Dark Magenta", "Dark Olive", "Dark Orange", "Dark Orchid", "Dark Red", "Dark Salmon", "Dark Sea", "Dark Slate", "Dark Turquoise", "Dark Violet", "Daylight White", "Deep Pink", "Deep Sky", "Dim Gray", "Dodger Blue", "Fire Brick", "Floral White", "Forest Green", "Fuchsia", "Gainsboro", "Ghost White", "Gold", "Golden Rod", "Gray", "Green", "Green Yellow", "Honeydew", "Hot Pink", "Indian Red", "Indigo", "Ivory", "Khaki", "Lavender", "Lavender Blush", "Lawn Green", "Lemon Chiffon", "Light Blue", "Light Coral", "Light Cyan", "Light Golden", "Light Gray", "Light Green", "Light Pink", "Light Salmon", "Light Sea", "Light Sky", "Light Slate", "Light Steel", "Light Yellow", "Lime", "Lime Green", "Linen", "Maroon", "Medium Aquamarine", "Medium Blue", "Medium Orchid", "Medium Purple", "Medium Sea", "Medium Slate", "Medium Spring", "Medium Turquoise", "Medium Violet", "Midnight Blue", "Mint Cream", "Misty Rose", "Moccasin", "Navajo White", "Navy", "Old Lace", "Olive", "Olive Drab", "Orange", "Orange Red", "Orchid", "Pale Golden", "Pale Green", "Pale Turquoise", "Pale Violet", "Papaya Whip", "Peach Puff", "Peru", "Pink", "Plum", "Powder Blue", "Purple", "R.A.F. Blue", "Red", "Rosy Brown", "Royal Blue", "Saddle Brown", "Salmon", "Sandy Brown", "Sea Green", "Sea Shell", "Sienna", "Silver", "Sky Blue", "Slate Blue", "Slate Gray", "Snow", "Soft White", "Spring Green", "Steel Blue", "Tan", "Teal", "Thistle", "Tomato", "Turquoise", "U.S.A.F. Blue", "Violet", "Warm White", "Wheat", "White", "White Smoke", "Yellow", "Yellow Green" };
@@ -146,9 +146,7 @@ namespace HSPI_Solnorex
         /// </summary>
         public void SolnorexSimulate()
         {
-            string f1 = "/Data/solnorex/solnorex_simulate.json";
-            string s1 = AppDomain.CurrentDomain.BaseDirectory;
-            string fileToOpen = s1 + f1;
+            string fileToOpen = AppDomain.CurrentDomain.BaseDirectory + "/Data/solnorex/solnorex_simulate.json";
             string fileToOpenF = FixPath(fileToOpen);
             try
             {
@@ -238,7 +236,7 @@ namespace HSPI_Solnorex
                     solnorexDeviceMap = new Dictionary<string, int>();
                 }
                 // IsNullOrWhiteSpace also covers null and empty, so one check is enough.
-                if (string.IsNullOrWhiteSpace(_settings.MakerURI) || string.IsNullOrEmpty(_settings.MakerURI))
+                if (string.IsNullOrWhiteSpace(_settings.MakerURI))
                 {
                     System.Console.WriteLine("Plugin not configured");
                     _utils.Log("Plugin not configured", LogType.Normal);
@@ -252,8 +250,7 @@ namespace HSPI_Solnorex
                     _makerToken = sArray[7].Split('?')[1];
                     _path = "/" + sArray[3] + "/" + sArray[4] + "/" + sArray[5] + "/" + sArray[6] + "/" + sArray[7];
                     step = "0.2";
-                    string make_token = sArray[7].Split('?')[1];
-                    _modes = "/" + sArray[3] + "/" + sArray[4] + "/" + sArray[5] + "/modes?" + make_token;
+                    _modes = "/" + sArray[3] + "/" + sArray[4] + "/" + sArray[5] + "/modes?" + _makerToken;
                     step = "1";
 
                     step = "1.1";
@@ -321,10 +318,10 @@ namespace HSPI_Solnorex
                     step = "9";
                     // The live update socket runs as a background thread, so it does not keep the
                     // process alive at exit.
-                    thread1 = new Thread(new ThreadStart(SolnorexSocket));
+                    _socketThread = new Thread(new ThreadStart(SolnorexSocket));
                     step = "9.1";
-                    thread1.IsBackground = true;
-                    thread1.Start();
+                    _socketThread.IsBackground = true;
+                    _socketThread.Start();
                 }
 
             }
@@ -353,9 +350,9 @@ namespace HSPI_Solnorex
                 Utils.IsShuttingDown = true;
                 _hs.UnRegisterHelpLinks(Utils.PluginName, Utils.PluginInstance);
                 Utils.StopTrace();
-                // thread1 is set only if start reached step 9. Any exception from these calls is
+                // _socketThread is set only if start reached step 9. Any exception from these calls is
                 // only written to the console.
-                thread1.Abort();
+                _socketThread.Abort();
             }
             catch (Exception ex)
             {
