@@ -23,15 +23,14 @@ namespace HSPI_Solnorex
             string info = "";
             try
             {
-                var dC = new DeviceClass();
-                var solnorexDevices = new SolnorexDevice[] { };
+                SolnorexDevice[] solnorexDevices;
                 progress = "1";
                 progress = "2";
                 if (simulate)
                 {
                     // The simulated JSON replaces the hub call. If it deserializes to null, the
                     // Length read below throws into the catch.
-                    solnorexDevices = Newtonsoft.Json.JsonConvert.DeserializeObject<SolnorexDevice[]>(_simulatedJSON);
+                    solnorexDevices = JsonConvert.DeserializeObject<SolnorexDevice[]>(_simulatedJSON);
                 }
                 else
                 {
@@ -923,10 +922,10 @@ namespace HSPI_Solnorex
                 // but successful response would therefore remove all non-hub, non-mode,
                 // non-watchdog devices.
                 SolnorexDevice[] solnorexDevices = solnorexConnector.GetDevicesAsync(_ip, _path).GetAwaiter().GetResult();
-                var HydrogenDeviceIdList = new List<string>();
+                var solnorexDeviceIdList = new List<string>();
                 foreach (var solnorexDevice in solnorexDevices)
                 {
-                    HydrogenDeviceIdList.Add(solnorexDevice.id);
+                    solnorexDeviceIdList.Add(solnorexDevice.id);
                 }
                 var keylist = new List<string>();
                 if (solnorexDeviceMap.Keys.Count > 0)
@@ -936,7 +935,7 @@ namespace HSPI_Solnorex
                         // Every map key must contain an underscore. A key without one makes index
                         // [1] throw, and the catch then ends the whole removal pass without
                         // deleting anything or saving.
-                        var HydrogenDeviceId = key.Split('_')[0];
+                        var solnorexDeviceId = key.Split('_')[0];
                         var attribute = key.Split('_')[1];
 
                         // Keys whose second segment is "hub" or "mode" are never removed here.
@@ -944,12 +943,10 @@ namespace HSPI_Solnorex
                         // device id list.
                         if ( attribute != "hub" && attribute != "mode")
                         {
-                            var HydrogenDeviceIdWithAttribute = key.Split('_')[0];
-                            var devRef = solnorexDeviceMap[key];
                             // Only the id before the first underscore is compared, so every child
                             // of a device, for example "34_Switch" and "34_Battery", survives as
                             // long as device 34 is still reported. Watchdog keys are kept as well.
-                            if (!HydrogenDeviceIdList.Contains(HydrogenDeviceIdWithAttribute) && key.Split('_')[1] != "Watchdog")
+                            if (!solnorexDeviceIdList.Contains(solnorexDeviceId) && attribute != "Watchdog")
                             {
                                 Console.WriteLine("Key Not Found Removing: " + key);
                                 keylist.Add(key);     

@@ -79,7 +79,7 @@ namespace HSPI_Solnorex
             {
                 // In the mode device, 0 is status-only and shows "Off". 255 is both status and
                 // control.
-                HomeSeerAPI.VSVGPairs.VSPair onPair = new HomeSeerAPI.VSVGPairs.VSPair(HomeSeerAPI.ePairStatusControl.Status)
+                HomeSeerAPI.VSVGPairs.VSPair offPair = new HomeSeerAPI.VSVGPairs.VSPair(HomeSeerAPI.ePairStatusControl.Status)
                 {
                     PairType = HomeSeerAPI.VSVGPairs.VSVGPairType.SingleValue,
                     Value = 0,
@@ -89,7 +89,7 @@ namespace HSPI_Solnorex
                     IncludeValues = true
                 };
 
-                _ = _hs.DeviceVSP_AddPair(deviceRef, onPair);
+                _ = _hs.DeviceVSP_AddPair(deviceRef, offPair);
 
                 // Graphics Pair
                 var graphics = new HomeSeerAPI.VSVGPairs.VGPair
@@ -102,7 +102,7 @@ namespace HSPI_Solnorex
                 _ = _hs.DeviceVGP_AddPair(deviceRef, graphics);
 
                 // Value 255 shows as "Set" and is the On control, so a control command sends 255.
-                HomeSeerAPI.VSVGPairs.VSPair offPair = new HomeSeerAPI.VSVGPairs.VSPair(HomeSeerAPI.ePairStatusControl.Both)
+                HomeSeerAPI.VSVGPairs.VSPair onPair = new HomeSeerAPI.VSVGPairs.VSPair(HomeSeerAPI.ePairStatusControl.Both)
                 {
                     PairType = HomeSeerAPI.VSVGPairs.VSVGPairType.SingleValue,
                     Value = 255,
@@ -112,7 +112,7 @@ namespace HSPI_Solnorex
                     IncludeValues = true
                 };
 
-                _ = _hs.DeviceVSP_AddPair(deviceRef, offPair);
+                _ = _hs.DeviceVSP_AddPair(deviceRef, onPair);
 
                 // Graphics Pair
                 graphics = new HomeSeerAPI.VSVGPairs.VGPair
