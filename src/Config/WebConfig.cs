@@ -43,15 +43,13 @@ namespace HSPI_Solnorex.Config
             NameValueCollection parts = HttpUtility.ParseQueryString(data);
 
             string value;
-            String input;
             bool enable;
 
             switch (parts["id"])
             {
                 // Connection settings
                 case "oTextboxMakerURI":
-                    input = parts["TextboxMakerURI"];
-                    _settings.MakerURI = input;
+                    _settings.MakerURI = parts["TextboxMakerURI"];
                     BuildTextBox("TextboxMakerURI", true);
                     break;
 
@@ -134,9 +132,9 @@ namespace HSPI_Solnorex.Config
             // "id". It runs on any post that carries it.
             if (!String.IsNullOrEmpty(parts["oTimespanTimer"]))
             {
-                string dd = parts["oTimespanTimer"];
-                Console.WriteLine("oTimespanTimer: " + dd);
-                TimeSpan ts = TimeSpan.Parse(dd);
+                string timespanText = parts["oTimespanTimer"];
+                Console.WriteLine("oTimespanTimer: " + timespanText);
+                TimeSpan ts = TimeSpan.Parse(timespanText);
                 // The cast applies before the multiply, so fractional seconds are dropped. For
                 // example, "00:01:30.7" gives 90 s, which is stored as 90000 ms.
                 _settings.TimerInterval = (int)ts.TotalSeconds * 1000;
@@ -197,8 +195,7 @@ namespace HSPI_Solnorex.Config
             }
             catch (Exception ex)
             {
-                var s = $"ERROR in GetPagePlugin: {ex.Message}";
-                return s;
+                return $"ERROR in GetPagePlugin: {ex.Message}";
             }
         }
 
@@ -358,17 +355,17 @@ namespace HSPI_Solnorex.Config
             jqDropList dropList = new jqDropList(name, PageName, false);
             dropList.id = "o" + name;
             dropList.autoPostBack = true;
-            List<string> li = new List<string>();
+            List<string> locations = new List<string>();
             string currentText = string.Empty;
 
             switch (name)
             {
                 case "DropListLocation":
-                    li = _utils.Devices().Select(t => t.get_Location(_hs)).Distinct().OrderBy(x => x).ToList();
+                    locations = _utils.Devices().Select(t => t.get_Location(_hs)).Distinct().OrderBy(x => x).ToList();
                     currentText = _settings.Location;
                     break;
                 case "DropListLocation2":
-                    li = _utils.Devices().Select(t => t.get_Location2(_hs)).Distinct().OrderBy(x => x).ToList();
+                    locations = _utils.Devices().Select(t => t.get_Location2(_hs)).Distinct().OrderBy(x => x).ToList();
                     currentText = _settings.Location2;
                     break;
             }
@@ -376,9 +373,9 @@ namespace HSPI_Solnorex.Config
             // The blank first entry lets the setting be cleared. It is passed as selected, and the
             // entry matching the current setting is also passed as selected.
             dropList.AddItem("", "", true);
-            foreach (string name1 in li)
+            foreach (string location in locations)
             {
-                dropList.AddItem(name1, name1, name1 == currentText);
+                dropList.AddItem(location, location, location == currentText);
             }
 
             string sReturn = string.Empty;

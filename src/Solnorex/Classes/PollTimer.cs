@@ -64,10 +64,10 @@ namespace HSPI_Solnorex.Solnorex.Classes
             // The IP and token are masked so the debug log never shows them.
             _utils.Log("http://###IP###" + commandPath.Replace(_makerToken,"###Token###"), LogType.Debug);
 
-            var body = new SolnorexConnector(_utils);
+            var connector = new SolnorexConnector(_utils);
             // Blocks the timer thread until the reply arrives; if a reply takes longer than the
             // interval, ticks can overlap on other threads.
-            var info = body.SetDeviceStateAsync(_ip, commandPath).GetAwaiter().GetResult();
+            connector.SetDeviceStateAsync(_ip, commandPath).GetAwaiter().GetResult();
         }
     }
 }

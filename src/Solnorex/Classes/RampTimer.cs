@@ -98,8 +98,8 @@ namespace HSPI_Solnorex.Solnorex.Classes
                     var commandPath = _commandTemplate + _currentLevel.ToString() + "?" + _makerToken;
                     _utils.Log("http://###IP###" + commandPath.Replace(_makerToken,"###Token###"), LogType.Debug);
 
-                    var body = new SolnorexConnector(_utils);
-                    var info = body.SetDeviceStateAsync(_ip, commandPath).GetAwaiter().GetResult();
+                    var connector = new SolnorexConnector(_utils);
+                    connector.SetDeviceStateAsync(_ip, commandPath).GetAwaiter().GetResult();
                 }
             }
             finally

@@ -30,7 +30,7 @@ namespace HSPI_Solnorex.Solnorex.Classes
         /// <summary>
         /// Relative paths resolve against the BaseAddress that the calling method set.
         /// </summary>
-        public async Task<DeviceModel.SolnorexDevice[]> SolnorexConnectorAsync(string path)
+        public async Task<DeviceModel.SolnorexDevice[]> ReadDevicesAsync(string path)
         {
             DeviceModel.SolnorexDevice[] devices = null;
             // With Utils present the list is fetched twice, once as raw text for the log and again
@@ -56,22 +56,20 @@ namespace HSPI_Solnorex.Solnorex.Classes
             return devices;
         }
 
-        public async Task<DeviceModel.SolnorexDevice[]> GetDevicesAsync(string _ip, string _path)
+        public async Task<DeviceModel.SolnorexDevice[]> GetDevicesAsync(string ip, string path)
         {
-            client.BaseAddress = new Uri("http://" + _ip);
+            client.BaseAddress = new Uri("http://" + ip);
             client.DefaultRequestHeaders.Accept.Clear();
             client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
 
-            DeviceModel.SolnorexDevice[] solnorexDevices = await SolnorexConnectorAsync(_path);
-
-            return solnorexDevices;
+            return await ReadDevicesAsync(path);
         }
 
-        public async Task HubReboot(string _ip)
+        public async Task HubReboot(string ip)
         {
             // Here the whole endpoint is the base address, so the empty POST path below goes to
             // exactly this URL.
-            client.BaseAddress = new Uri("http://" + _ip + ":8080/hub/reboot");
+            client.BaseAddress = new Uri("http://" + ip + ":8080/hub/reboot");
             client.DefaultRequestHeaders.Accept.Clear();
             client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
     
@@ -89,14 +87,14 @@ namespace HSPI_Solnorex.Solnorex.Classes
         /// Returns null when the body is not valid HubInfo XML; the HTTP status is not checked, so
         /// an error page also ends up as null.
         /// </summary>
-        public async Task<HubInfo> HubInfo(string _ip)
+        public async Task<HubInfo> HubInfo(string ip)
         {
-            var _path = "/api/solnorex.xml";
-            client.BaseAddress = new Uri("http://" + _ip);
+            var path = "/api/solnorex.xml";
+            client.BaseAddress = new Uri("http://" + ip);
             client.DefaultRequestHeaders.Accept.Clear();
             client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/xml"));
 
-            HttpResponseMessage response = await client.GetAsync(_path);
+            HttpResponseMessage response = await client.GetAsync(path);
             HttpContent content = response.Content;
             string xmlResult = await content.ReadAsStringAsync();
 
@@ -114,8 +112,8 @@ namespace HSPI_Solnorex.Solnorex.Classes
             }
             catch (Exception e)
             {
-                Console.WriteLine("Solnorex HubInfo Invalid XML response from " + _ip + " " + e.Message);
-                _utils.Log("Solnorex HubInfo Invalid XML response from " + _ip + " " + e.Message + "," + xmlResult, LogType.Debug);
+                Console.WriteLine("Solnorex HubInfo Invalid XML response from " + ip + " " + e.Message);
+                _utils.Log("Solnorex HubInfo Invalid XML response from " + ip + " " + e.Message + "," + xmlResult, LogType.Debug);
             }
 
             return hub;
@@ -125,7 +123,7 @@ namespace HSPI_Solnorex.Solnorex.Classes
         /// Returns an empty string on a non-success status, so callers cannot tell a failure from
         /// an empty body.
         /// </summary>
-        public async Task<string> SolnorexConnectorStateAsync(string path)
+        public async Task<string> ReadStateAsync(string path)
         {
             string response = "";
             HttpResponseMessage debugResponse = await client.GetAsync(path);
@@ -140,15 +138,13 @@ namespace HSPI_Solnorex.Solnorex.Classes
             return response;
         }
 
-        public async Task<string> SetDeviceStateAsync(string _ip, string _path)
+        public async Task<string> SetDeviceStateAsync(string ip, string path)
         {
-            client.BaseAddress = new Uri("http://" + _ip);
+            client.BaseAddress = new Uri("http://" + ip);
             client.DefaultRequestHeaders.Accept.Clear();
             client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
 
-            string response = await SolnorexConnectorStateAsync(_path);
-
-            return response;
+            return await ReadStateAsync(path);
         }
     }
 }

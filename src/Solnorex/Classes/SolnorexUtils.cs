@@ -13,7 +13,7 @@ namespace HSPI_Solnorex.Solnorex.Classes
         /// A relative location; it is appended to the application's base directory and then
         /// adjusted to the OS path separator.
         /// </summary>
-        string confPath = $"/Config/solnorex-devicemap.json";
+        string confPath = "/Config/solnorex-devicemap.json";
         object locker = new object();
 
         public SolnorexUtils(IHSApplication hs)
@@ -58,7 +58,7 @@ namespace HSPI_Solnorex.Solnorex.Classes
             // this instance.
             lock (locker)
             {
-                var pathInnerDir = $"{AppDomain.CurrentDomain.BaseDirectory}";
+                var pathInnerDir = AppDomain.CurrentDomain.BaseDirectory;
                 var path = pathInnerDir + confPath;
                 var outPath = FixPath(path);
                 // FileMode.Create truncates any existing file, so a failed write can leave it
@@ -84,7 +84,7 @@ namespace HSPI_Solnorex.Solnorex.Classes
 
             try
             {
-                var pathInnerDir = $"{AppDomain.CurrentDomain.BaseDirectory}";
+                var pathInnerDir = AppDomain.CurrentDomain.BaseDirectory;
                 var path = pathInnerDir + confPath;
                 string rawData;
                 string inPath = FixPath(path);
@@ -96,7 +96,6 @@ namespace HSPI_Solnorex.Solnorex.Classes
                         rawData = sr.ReadToEnd();
                     }
                 }
-                var serializer = new JsonSerializer();
                 // If the JSON is the literal null, settings ends up null; the call below then
                 // throws, the inner catch logs it, and true is still returned.
                 settings = JsonConvert.DeserializeObject<T>(rawData);

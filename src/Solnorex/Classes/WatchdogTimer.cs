@@ -14,7 +14,7 @@ namespace HSPI_Solnorex.Solnorex.Classes
 
         private IHSApplication _hs;
 
-        public WatchdogTimer(IHSApplication Hs, int iRef)
+        public WatchdogTimer(IHSApplication hs, int deviceRef)
         {
             _watchdogTimer = new Timer();
             _watchdogTimer.Elapsed += WatchdogElapsedEvent;
@@ -24,8 +24,8 @@ namespace HSPI_Solnorex.Solnorex.Classes
             // seconds.
             _watchdogTimer.Interval = 10000;
 
-            _ref = iRef;
-            _hs = Hs;
+            _ref = deviceRef;
+            _hs = hs;
             _count = 0;
         }
 

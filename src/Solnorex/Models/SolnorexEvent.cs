@@ -1,5 +1,4 @@
 #pragma warning disable IDE1006
-using System.Net.Http.Headers;
 
 namespace HSPI_Solnorex.Solnorex.Models
 {
