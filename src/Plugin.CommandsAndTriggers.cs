@@ -859,21 +859,21 @@ namespace HSPI_Solnorex
             // SubTANumber 1–3, and any other sub-number leaves the comparison word out.
             switch (trigInfo.TANumber)  
             {  
-                case 1:  
+                case (int)TriggerTypes.WithoutSubtriggers:  
                     stb.Append(" the random value generator picks a number lower than ");  
                     stb.Append(selValStr);  
                     break;  
-                case 2:  
+                case (int)TriggerTypes.WithSubtriggers:  
                     stb.Append(" the random value generator picks a number ");  
                     switch (trigInfo.SubTANumber)  
                     {  
-                        case 1:  
+                        case (int)SubTriggerTypes.LowerThan:  
                             stb.Append("lower than ");  
                             break;  
-                        case 2:  
+                        case (int)SubTriggerTypes.EqualTo:  
                             stb.Append("equal to ");  
                             break;  
-                        case 3:  
+                        case (int)SubTriggerTypes.HigherThan:  
                             stb.Append("higher than ");  
                             break;  
                     }  

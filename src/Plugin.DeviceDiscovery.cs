@@ -50,20 +50,20 @@ namespace HSPI_Solnorex
                 {
                     var hubDeviceKey = _serialNumber;
                     var hubDevice = _friendlyName;
-                    var tmpRef2 = CreateNewRootDevice(hubDeviceKey, hubDevice, false, true);
+                    CreateNewRootDevice(hubDeviceKey, hubDevice, false, true);
 
                     // The watchdog key is the hub serial number plus "_Watchdog". It must match
                     // the key the root device is stored under in solnorexDeviceMap, because the
                     // fallback below looks it up by this exact string.
                     var hubDeviceWatchdogKey = _serialNumber + '_' + "Watchdog";
-                    var hubDevicewatchDog = "Watchdog";
-                    var tmpRef3 = CreateNewRootDevice(hubDeviceKey, hubDevicewatchDog, false, true);
+                    var watchdogLabel = "Watchdog";
+                    var watchdogRef = CreateNewRootDevice(hubDeviceKey, watchdogLabel, false, true);
                     // A zero return means no new device was made. The existing reference is then
                     // read from the map, and if the key is absent the lookup throws into the outer
                     // catch, which skips every device below and the final Save.
-                    if(tmpRef3==0)
+                    if(watchdogRef==0)
                     {
-                        tmpRef3 = solnorexDeviceMap[hubDeviceWatchdogKey];
+                        watchdogRef = solnorexDeviceMap[hubDeviceWatchdogKey];
                     }
                     // Only one watchdog is ever held, under slot 0. The previous timer is stopped
                     // before it is replaced, so a second scan does not leave two watchdogs running
@@ -73,7 +73,7 @@ namespace HSPI_Solnorex
                         _watchdogCollection[0].Stop();
                         _watchdogCollection.Remove(0);
                     }
-                    var watchdogTimer = new WatchdogTimer(_hs, tmpRef3);
+                    var watchdogTimer = new WatchdogTimer(_hs, watchdogRef);
                     _watchdogCollection.Add(0, watchdogTimer);
                     watchdogTimer.Start();
                 }
@@ -550,16 +550,16 @@ namespace HSPI_Solnorex
                                 // A ramp timer is created only if the RampRate child is in the
                                 // map, and only once per key. Its setLevel URL is fixed when it is
                                 // first added.
-                                var hubDeviceKey2 = hubDeviceKey + '_' + "RampRate";
-                                if (solnorexDeviceMap.ContainsKey(hubDeviceKey2))
+                                var rampRateKey = hubDeviceKey + '_' + "RampRate";
+                                if (solnorexDeviceMap.ContainsKey(rampRateKey))
                                 {
-                                    if (!_rampCollection.ContainsKey(hubDeviceKey2))
+                                    if (!_rampCollection.ContainsKey(rampRateKey))
                                     {
                                         // For example, maker id 12 and device 34 give
                                         // "/apps/api/12/devices/34/setLevel/". The level value is
                                         // expected to be appended to this URL.
                                         var rampTimer = new RampTimer(_ip, "/apps/api/" + _makerId + "/devices/" + hubDeviceKey + "/setLevel/", _makerToken);
-                                        _rampCollection.Add(hubDeviceKey2, rampTimer);
+                                        _rampCollection.Add(rampRateKey, rampTimer);
                                     }
 
 
@@ -865,29 +865,29 @@ namespace HSPI_Solnorex
                             // The polling child's key is the device id, an underscore and
                             // "Polling". It must match how CreateNewChildDevice stores children,
                             // or no poll timer is ever attached.
-                            var hubDeviceKey2 = hubDeviceKey + '_' + "Polling";
-                            if (solnorexDeviceMap.ContainsKey(hubDeviceKey2))
+                            var pollingKey = hubDeviceKey + '_' + "Polling";
+                            if (solnorexDeviceMap.ContainsKey(pollingKey))
                             {
-                                var tmpRef3 = solnorexDeviceMap[hubDeviceKey2];
+                                var pollingRef = solnorexDeviceMap[pollingKey];
                                 // Poll timers are keyed by the HomeSeer reference of the Polling
                                 // child, while ramp timers are keyed by the key string. Each
                                 // device gets at most one poll timer, and an existing one is never
                                 // rebuilt on a rescan.
-                                if (!_pollCollection.ContainsKey(tmpRef3))
+                                if (!_pollCollection.ContainsKey(pollingRef))
                                 {
                                     // For example, maker id 12 and device 34 give
                                     // "/apps/api/12/devices/34/poll".
                                     var pollTimer = new PollTimer(_ip, "/apps/api/" + _makerId + "/devices/" + hubDeviceKey + "/poll", _makerToken);
                                     // The poll frequency is the current value of the Polling child
                                     // device.
-                                    var frequency = _hs.DeviceValue(tmpRef3);
+                                    var frequency = _hs.DeviceValue(pollingRef);
 
                                     // A frequency of zero or less stores the timer without
                                     // starting it. It is still added to the collection, so later
                                     // passes do not create a second timer for the same device.
                                     if (frequency > 0)
                                         pollTimer.Start(frequency, _utils);
-                                    _pollCollection.Add(tmpRef3, pollTimer);
+                                    _pollCollection.Add(pollingRef, pollTimer);
                                 }
                             }
                         }

@@ -122,7 +122,7 @@ namespace HSPI_Solnorex
                 int p = (int)Environment.OSVersion.Platform;
                 if ((string.IsNullOrEmpty(ret) == false))
                 {
-                    if ((p == 4) || (p == 6) || (p == 128))
+                    if ((p == (int)PlatformID.Unix) || (p == (int)PlatformID.MacOSX) || (p == 128))
                     {
                         ret = ret.Replace("\\", "/");
                         ret = ret.Replace("//", "/");
